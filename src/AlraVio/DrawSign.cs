@@ -1,0 +1,5 @@
+using System.Windows;
+
+namespace AlraVio {
+    public enum DrawSign { dsNil, dsRect, dsLine };
+}

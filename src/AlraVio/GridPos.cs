@@ -1,0 +1,7 @@
+using System.Windows;
+
+namespace AlraVio {
+	public struct GridPos {
+		public int col, row;
+	}
+}

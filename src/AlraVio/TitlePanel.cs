@@ -1,0 +1,16 @@
+using System.Windows.Forms;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace AlraVio
+{
+    public class TitlePanel : Panel
+    {
+
+        protected override void OnPaint(PaintEventArgs pe)
+        {
+            Pen pen = new Pen(Color.Gray);
+            pe.Graphics.DrawLine(pen, this.Left, this.Height-1, this.Width, this.Height - 1);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace AlraVio
+{
+    public static class URTools
+    {
+        public static uint version = 50106;
+    }
+}
