@@ -1,4 +1,3 @@
-using AlraVio.MathEngine;
 
 namespace AlraVio
 {

@@ -4,7 +4,6 @@ using System.Windows.Forms.Integration;
 using System.Windows;
 using System.Windows.Controls;
 
-using ExtensionMethodsAlvaDex;
 
 namespace AlraVio
 {

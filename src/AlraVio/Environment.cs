@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows.Media.Effects;
-using AlraVio.MathEngine;
 
 namespace AlraVio
 {

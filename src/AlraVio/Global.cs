@@ -23,7 +23,7 @@ namespace AlraVio
         public static MainWindow window;
         public static Box boxList;
         public static Messages msg = new Messages();
-        public static Calculator mathEngine = new Calculator();
+        public static ProCalc mathEngine = new ProCalc();
         public static bool canRepaint = true;
         public static Color panelBackColor;
 

@@ -13,12 +13,10 @@ using System.Speech.Recognition;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using rs = global::AlraVio.Properties.Resources;
 using System.Windows.Forms.Integration;
 using Ribbon = System.Windows.Controls.Ribbon;
 using Microsoft.Win32;
 
-using Number = java.math.BigDecimal;
 
 namespace AlraVio
 {

@@ -2,14 +2,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms.Integration;
 using System.Windows.Forms;
-using Assistment.Texts;
 using Microsoft.Win32;
 using System.Printing;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Speech.Synthesis;
-using AlraVio.Languages;
 
 
 

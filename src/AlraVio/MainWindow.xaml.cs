@@ -1,8 +1,6 @@
 using Microsoft.VisualBasic;
 using Microsoft.Win32;
-using AlraVio.Languages;
 using AlraVio.Properties;
-using AlraVio.Resources;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
 using Microsoft.VisualBasic;
-using AlvaDex.CalcWindow;
 using AlraVio;
-using AlvaDex.CalcWindow.Linear;
-using AlvaDex.CalcWindow.Finance;
 
 namespace AlraVio
 {

@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Speech.Synthesis;
 using System.Windows.Input;
-using SysEx = MathCore.SysEx;
-using TNumber = MathCore.TNumber;
 
 namespace AlraVio
 {

@@ -1,4 +1,3 @@
-using ExtensionMethodsAlvaDex;
 
 namespace AlraVio
 {

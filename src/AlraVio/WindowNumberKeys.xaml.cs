@@ -3,8 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using SysEx = MathCore.SysEx;
-using TNumber = MathCore.TNumber;
 
 namespace AlraVio
 {

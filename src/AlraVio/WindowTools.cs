@@ -6,8 +6,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms.Integration;
 using System.Windows.Automation.Peers;
 using Microsoft.Win32;
-using Assistment.Texts;
-using Assistment.Texts.Bits;
 
 namespace AlraVio
 {

@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using AlraVio.Properties;
-using AlraVio.Functions;
 using System.Windows.Controls.Ribbon;
 
 namespace AlraVio

@@ -1,0 +1,10 @@
+namespace AlraVio
+{
+    public class FormatNode
+    {
+    }
+
+    public class FormatList
+    {
+    }
+}

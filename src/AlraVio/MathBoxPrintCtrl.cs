@@ -1,0 +1,11 @@
+using System.Drawing;
+
+namespace AlraVio
+{
+    public class MathBoxPrintCtrl : Box
+    {
+        public virtual void DoRepaint(Graphics gfx, Point offset, bool hideSelection)
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace AlraVio.Properties
+{
+    internal sealed partial class Settings : System.Configuration.ApplicationSettingsBase
+    {
+        private static Settings defaultInstance = (Settings)Synchronized(new Settings());
+
+        public static Settings Default
+        {
+            get { return defaultInstance; }
+        }
+    }
+}

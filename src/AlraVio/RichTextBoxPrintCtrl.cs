@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace AlraVio
+{
+    public class RichTextBoxPrintCtrl : RichTextBox
+    {
+    }
+}

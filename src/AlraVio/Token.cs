@@ -1,0 +1,6 @@
+namespace AlraVio
+{
+    public class Token : Number
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using AlraVio;
+
+namespace ProEdit3
+{
+    public class ProgramTextBox : RichTextBoxPrintCtrl
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace VKeyboard
+{
+    public static class KeyConverter
+    {
+    }
+}
