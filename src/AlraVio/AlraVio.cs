@@ -128,6 +128,29 @@ namespace AlraVio {
         /// (bit 24), and bits up to 30 remain free below the int sign bit.
         /// </summary>
         cfFunctionCall = 8388608,
+        
+        /// <summary>
+        /// Bits 24 to 30 mark cells that end an expression (cfLim) and the parts of a root drawn
+        /// from characters, which the router reads when it bounds an expression.
+        /// </summary>
+        cfLim = 16777216,
+        
+        cfSqrt = 33554432,
+        
+        cfSqrtLberg = 67108864,
+        
+        cfSqrtLberd = 134217728,
+        
+        cfSqrtRight = 268435456,
+        
+        cfAlpha = 536870912,
+        
+        cfRoot = 1073741824,
+        
+        /// <summary>
+        /// InPrg, the sign bit, marks the characters that TextTools takes from a program box.
+        /// </summary>
+        InPrg = -2147483648,
     }
     
     /// <summary>
@@ -756,9 +779,11 @@ namespace AlraVio {
     /// Mask of number kinds, where a set of kinds is an OR of these bits: Real | Long | Fraction =
     /// 2 + 4 + 4096 = 4102. Some names differ from NumTypeFlag only by a tf prefix (tfDiscrete
     /// against Discrete), but the bit positions follow the ordinals exactly. Zero means an empty
-    /// set and has no member.
+    /// set and is named Nothing.
     /// </summary>
     public enum NumTypeFlagSet {
+        
+        Nothing = 0,
         
         Decimal = 1,
 
@@ -787,6 +812,14 @@ namespace AlraVio {
         Fraction = 4096,
 
         Nil = 8192,
+
+        /// <summary>
+        /// Matrix has no NumTypeFlag ordinal; no number carries it yet. Value is the set of the
+        /// plain numeric kinds, the ones a result box writes as a number.
+        /// </summary>
+        Matrix = 16384,
+
+        Value = Decimal | Real | Long | Infinity | Index,
     }
     
     /// <summary>
@@ -812,9 +845,11 @@ namespace AlraVio {
 
     /// <summary>
     /// Options as bits from 1 to 64. A number marked with both nfListHead and nfNewDimension holds
-    /// 8 | 64 = 72, and a number with no option holds 0.
+    /// 8 | 64 = 72, and a number with no option holds 0 (Nothing).
     /// </summary>
     public enum NumberOptionsFlagSet {
+
+        Nothing = 0,
 
         nfWatch = 1,
 

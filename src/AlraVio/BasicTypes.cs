@@ -2,6 +2,6 @@ namespace AlraVio
 {
     public enum TrialMode
     {
-        Non, Expired, Active, Extendet
+        Non, Expired, Active, Extendet, Shareware, Registrated
     }
 }

@@ -23,7 +23,7 @@ namespace AlraVio {
 	};
 
     public enum CalcState { csRaw = 0, csWorked = 1, csUsed = 2, csRun = 3 };
-    public enum ExtendFlagSet { efPageLock = 0x01, efUserUnlock = 0x02, ef2 = 0x04, ef3 = 0x08, ef4 = 0x10, ef5 = 0x20, ef6 = 0x40, ef7 = 0x80 };
+    public enum ExtendFlagSet { efPageLock = 0x01, efUserUnlock = 0x02, ef2 = 0x04, xfReplaceExtent = 0x04, ef3 = 0x08, ef4 = 0x10, ef5 = 0x20, ef6 = 0x40, ef7 = 0x80 };
     public enum CharOption { coSelect = 0x0001, coIsDrawed = 0x0002 };
-    public enum CharOptionSet { coSelect = 0x0001, coIsDrawed = 0x0002 };
+    public enum CharOptionSet { coNil = 0, coSelect = 0x0001, coIsDrawed = 0x0002 };
 }

@@ -17,9 +17,9 @@ namespace AlraVio {
         csRootBase = 1, csRoot1 = 2, csRoot2 = 4, csRoot3 = 8, csRoot4 = 16, csRoot5 = 32, csRoot6 = 64, csRootMax = 128
     }
     public enum DrawRootBits {
-        dwRootBase = 0, dwRoot1 = 1, dwRoot2 = 2, dwRoot3 = 3, dwRoot4 = 4, dwRoot5 = 5, dwRoot6 = 6, dwRootMax = 7
+        dwRootBase = 0, dwRoot1 = 1, dwRoot2 = 2, dwRoot3 = 3, dwRoot4 = 4, dwRoot5 = 5, dwRoot6 = 6, dwRootMax = 7, dwRootBits = 8
     }
     public enum DrawRootFlagSet {
-        dsRootBase = 1, dsRoot1 = 2, dsRoot2 = 4, dsRoot3 = 8, dsRoot4 = 16, dsRoot5 = 32, dsRoot6 = 64, dsRootMax = 128
+        dsRootNil = 0, dsRootBase = 1, dsRoot1 = 2, dsRoot2 = 4, dsRoot3 = 8, dsRoot4 = 16, dsRoot5 = 32, dsRoot6 = 64, dsRootMax = 128
     }
 }

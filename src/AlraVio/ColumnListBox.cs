@@ -10,6 +10,11 @@ namespace AlraVio
 
         int vTab;
 
+        public ColumnListBox()
+        {
+            base.DrawItem += new DrawItemEventHandler(DrawItem);
+        }
+
         void DrawItem(object sender, DrawItemEventArgs e)
         {
 

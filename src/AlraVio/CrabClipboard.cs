@@ -66,9 +66,9 @@ namespace AlraVio
                 for (int i = 0; i < arrayWidth; i++)
                 {
                     col = aCol + i;
-                    if ((cbText[i, j].flags & CharFlagSet.scanCode) == 0)
+                    if ((cbText[i, j].flags & CharFlagSet.cfVirtual) == 0)
                     {
-                        if ((cbText[i, j].flags & CharFlagSet.bracket) != 0)
+                        if ((cbText[i, j].flags & CharFlagSet.cfSuperBracket) != 0)
                         {
                             if (j >= 1 && j <= (arrayHeight - 2))
                             {
@@ -76,7 +76,7 @@ namespace AlraVio
                                     changed = true;
                             }
                         }
-                        else if ((cbText[i, j].flags & CharFlagSet.slashChar) != 0)
+                        else if ((cbText[i, j].flags & CharFlagSet.Slash) != 0)
                         {
                             if (tg.WriteSlash(col, row, ref charOut, true) == true)
                                 changed = true;
@@ -94,7 +94,7 @@ namespace AlraVio
                                 changed = true;
                         }
                         if (changed)
-                            tg.textCell[col, row].flags = (cbText[i, j].flags & ~CharFlagSet.headNode) | tg.textCell[col, row].flags;
+                            tg.textCell[col, row].flags = (cbText[i, j].flags & ~CharFlagSet.cfNewExpression) | tg.textCell[col, row].flags;
                     }
                 }
             }

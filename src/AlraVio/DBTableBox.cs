@@ -291,7 +291,7 @@ namespace AlraVio
 
             catch (Exception)
             {
-              douCellData = (excelRange.Cells[iRow, iCol] as Microsoft.Office.Interop.Excel.Range).Value2;
+              douCellData = (double)(excelRange.Cells[iRow, iCol] as Microsoft.Office.Interop.Excel.Range).Value2;
               strRowData += douCellData.ToString() + "|";
             }
           }

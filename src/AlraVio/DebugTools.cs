@@ -71,13 +71,13 @@ namespace AlraVio
 
         public static string NumToString(Number n)
         {
-            if ((n.typeFlag & NumberTypeFlagSet.ftInt) != 0)
+            if ((n.typeFlag & (NumTypeFlagSet.Long | NumTypeFlagSet.Real)) != 0)
                 return n.val.ToString();
-            else if ((n.typeFlag & NumberTypeFlagSet.ftDot) != 0)
+            else if ((n.typeFlag & NumTypeFlagSet.Decimal) != 0)
                 return n.dec.ToString();
-            else if ((n.typeFlag & NumberTypeFlagSet.ftStr) != 0)
+            else if ((n.typeFlag & NumTypeFlagSet.tfString) != 0)
                 return n.text;
-            else if ((n.typeFlag & NumberTypeFlagSet.ftStr) != 0)
+            else if ((n.typeFlag & NumTypeFlagSet.List) != 0)
                 return "Field";
             else
                 return "";

@@ -15,7 +15,7 @@ namespace AlraVio
         /// </summary>
         public DrawList prev = null;
 
-        public DrawSign drawSign = null;
+        public DrawSign drawSign = DrawSign.dsNil;
         public Pen pen = null;
         public Rectangle rect;
         public string name;

@@ -122,8 +122,8 @@ namespace AlraVio
 						AError.textGrid.actCol = AError.errorCol;
 					else AError.textGrid.actCol = 0;
 					if (AError.errorRow >= 0 && AError.errorRow <= AError.textGrid.highRow)
-						AError.textGrid.actCol = AError.errorRow;
-					else AError.textGrid.actCol = 0;
+						AError.textGrid.actRow = AError.errorRow;
+					else AError.textGrid.actRow = 0;
 				}
 			}
 			else

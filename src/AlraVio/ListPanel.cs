@@ -158,7 +158,7 @@ namespace AlraVio
 
             n = listBox.Items[idx] as Number;
 
-            if ((n.typeFlag & NumberTypeFlagSet.ftList) != 0)
+            if ((n.typeFlag & NumTypeFlagSet.List) != 0)
             {
                 if ((n.options & NumberOptionsFlagSet.nfListHead) != 0)
                 {

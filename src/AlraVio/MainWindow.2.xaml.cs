@@ -156,12 +156,14 @@ namespace AlraVio
         {
             Mode.mathMode = MathAccuracyMode.Double;
             SetMathPrecisionRadioButton();
+            Settings.Default.MathAccuracy = (int)Mode.mathMode;
         }
 
         private void RibbonButtonMathAccuracy24_Click(object sender, RoutedEventArgs e)
         {
             Mode.mathMode = MathAccuracyMode.Decimal;
             SetMathPrecisionRadioButton();
+            Settings.Default.MathAccuracy = (int)Mode.mathMode;
         }
 
 
@@ -169,6 +171,7 @@ namespace AlraVio
         {
             Mode.mathMode = MathAccuracyMode.BigNum;
             SetMathPrecisionRadioButton();
+            Settings.Default.MathAccuracy = (int)Mode.mathMode;
         }
 
 

@@ -46,6 +46,8 @@ namespace AlraVio
             DisplayTools.displayMode = (DisplayMode)Settings.Default.MathDisplayMode;
             DisplayTools.displaySubMode = (DisplaySubMode)Settings.Default.MathDisplaySubMode;
             SetDisplayModeButtonText(DisplayTools.displayMode);
+            DisplayTools.fixPlaces = Settings.Default.MathFixPlace;
+            DisplayTools.floatPlaces = Settings.Default.MathFloatPlace;
             InitMathPlacesCombo();
             Global.window.SetMathBoxPlacesComboText();
 
@@ -472,10 +474,10 @@ namespace AlraVio
         {
             if (Global.IsTextBoxSelected && Global.actualEditBox.toolBar != null)
             {
-                Global.actualEditBox.ToolBar.buttonBold.IsChecked = (style & FontStyle.Bold) != 0;
-                Global.actualEditBox.ToolBar.buttonItalic.IsChecked = (style & FontStyle.Italic) != 0;
-                Global.actualEditBox.ToolBar.buttonUnderline.IsChecked = (style & FontStyle.Underline) != 0;
-                Global.actualEditBox.ToolBar.buttonStrikeThrough.IsChecked = (style & FontStyle.Strikeout) != 0;
+                Global.actualEditBox.ToolBar.buttonBold.IsChecked = (style & System.Drawing.FontStyle.Bold) != 0;
+                Global.actualEditBox.ToolBar.buttonItalic.IsChecked = (style & System.Drawing.FontStyle.Italic) != 0;
+                Global.actualEditBox.ToolBar.buttonUnderline.IsChecked = (style & System.Drawing.FontStyle.Underline) != 0;
+                Global.actualEditBox.ToolBar.buttonStrikeThrough.IsChecked = (style & System.Drawing.FontStyle.Strikeout) != 0;
             }
         }
 

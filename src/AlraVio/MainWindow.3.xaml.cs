@@ -327,20 +327,20 @@ namespace AlraVio
         private void SettingsToAppData() {
             try {
                 // AppData-Roaming suchen
-                int n = userPath.IndexOf("AlvaDex");
+                int n = userPath.IndexOf("AlraVio");
                 appDataDir = userPath.Substring(0, n - 1);
-                if(!Directory.Exists(appDataDir + "\\AlvaDex")) {
-                    Directory.CreateDirectory(appDataDir + "\\AlvaDex");
+                if(!Directory.Exists(appDataDir + "\\AlraVio")) {
+                    Directory.CreateDirectory(appDataDir + "\\AlraVio");
                 }
                 int a = userPath.IndexOf("\\", n + 8);
                 string v = userPath.Substring(n + 8, a-n-8);
-                if(!Directory.Exists(appDataDir + "\\AlvaDex\\" + v )) {
-                    Directory.CreateDirectory(appDataDir + "\\AlvaDex\\" + v);
+                if(!Directory.Exists(appDataDir + "\\AlraVio\\" + v )) {
+                    Directory.CreateDirectory(appDataDir + "\\AlraVio\\" + v);
                 }
                 int m = userPath.IndexOf("\\", a + 1);
                 string w = userPath.Substring(a+1, m-a-1);
-                if(!Directory.Exists(appDataDir + "\\AlvaDex\\" + v + "\\" + w)) {
-                    Directory.CreateDirectory(appDataDir + "\\AlvaDex\\" + v + "\\" + w);
+                if(!Directory.Exists(appDataDir + "\\AlraVio\\" + v + "\\" + w)) {
+                    Directory.CreateDirectory(appDataDir + "\\AlraVio\\" + v + "\\" + w);
                 }
 
                 // Settings kopieren
@@ -371,7 +371,7 @@ namespace AlraVio
 
                 // Lösche die Ordner im AppData-Roaming
                 File.Delete(userPath);
-                Directory.Delete(appDataDir + "\\AlvaDex", true);
+                Directory.Delete(appDataDir + "\\AlraVio", true);
             } catch(Exception) {
             }
         }

@@ -401,7 +401,7 @@ namespace AlraVio {
 
     void OpenVirtualKeyboard() {
       if (virtualKeyboard == null) {
-        virtualKeyboard = new AlraVio.VKeyboard.VirtualKeyboard();
+        virtualKeyboard = new VKeyboard.VirtualKeyboard();
         virtualKeyboard.Owner = this;
         virtualKeyboard.Focusable = false;
         virtualKeyboard.SetLocation(0, 0);

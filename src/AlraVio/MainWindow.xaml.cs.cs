@@ -22,6 +22,7 @@ namespace AlraVio
             e.CanExecute = (Global.boxList != null);
         }
         public void CommandCalculator_Execute(object sender, ExecutedRoutedEventArgs e) {
+            if (CalcTools.bgWorker != null) return;     // a calculation is still running
             MathBox calcBox = Global.actualMathBox;
             EditBox editBox = Global.actualEditBox;
             Parser parser = new Parser();
@@ -326,7 +327,7 @@ namespace AlraVio
 
         public static bool CheckCsrChar(TextGrid grid, int col, int row, CharFlagSet contraFlag) {
             if ((grid.textCell[col, row].flags &
-                (contraFlag | CharFlagSet.Hal | CharFlagSet.Error | CharFlagSet.FuncHal))
+                (contraFlag | CharFlagSet.Hal))
                 != 0) {
                 return false;
             } else return true;
@@ -664,12 +665,12 @@ namespace AlraVio
             else if (sender == RibbonMenuItemPrefixZepto) p = Prefix.Zepto;
             GetPrefixCheck(out i1, out i2);
 
-            if (!Keyboard.IsKeyDown(Key.LeftCtrl) || i1 == 0) {
+            if (!System.Windows.Input.Keyboard.IsKeyDown(Key.LeftCtrl) || i1 == 0) {
                 ClearPrefixCheck();
                 SetPrefixCheck(sender, true);
                 mb.aPrefix = p;
                 mb.ePrefix = Prefix.Nil;
-            } else if (Keyboard.IsKeyDown(Key.LeftCtrl)) {
+            } else if (System.Windows.Input.Keyboard.IsKeyDown(Key.LeftCtrl)) {
                 if (i2 == -1) {
                     SetPrefixCheck(sender, true);
                     mb.ePrefix = p;

@@ -440,14 +440,14 @@ namespace AlraVio
 
 		protected void MathBox_DoubleClick(object sender, System.EventArgs e)
 		{
-			if (textGrid.rootInfo[textGrid.actCol, textGrid.actRow].level != DrawRootBits.dwRootNil)
+			if (textGrid.rootInfo[textGrid.actCol, textGrid.actRow].level != DrawRootBits.dwRootBase)
 			{
 				DrawRootBits rootBits = textGrid.rootInfo[textGrid.actCol, textGrid.actRow].level;
 				textGrid.DeleteRootLevel(rootBits, textGrid.actCol, textGrid.actRow);
 			}
 			else if ((Global.versionCtrl & VersionsControl.ResultFormat) != 0)
 			{
-				Global.window.DoubleClickHandler((object)this, this.MousePositionX, this.MousePositionY);
+				Global.window.DoubleClickHandler(this, this.MousePositionX, this.MousePositionY);
 			}
 		}
 
@@ -858,7 +858,7 @@ namespace AlraVio
 			if (Global.actualMathBox == null) return;
 			Global.actualMathBox.BringToFront();
 			Global.actualMathBox.IsCursorVisible = true;
-			Global.actualMathBox.borderVisible = Mode.mathBoxFrame != MathBoxFrame.mfNone ? true : false;
+			Global.actualMathBox.borderVisible = Mode.mathBoxFrame != MathBoxFrame.mfNever ? true : false;
 
 			MainWindow.SetDisplayModeButtonText((sender as MathBox).displayMode);
 			MainWindow.SetDisplaySubModeCheckMark((sender as MathBox).displaySubMode);
@@ -1190,11 +1190,11 @@ namespace AlraVio
 			r.Y += offset.Y;
 
 			Color colour;
-			if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Hole) != 0)
+			if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Hal) != 0)
 			{
 				colour = Global.halColor;
 			}
-			else if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Remark) != 0)
+			else if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.cfRem) != 0)
 			{
 				colour = Global.remColor;
 			}
@@ -1207,7 +1207,7 @@ namespace AlraVio
 			int y, stdSqrBarPos, sqrBarPos;
 
 			stdSqrBarPos = sqrBarPos = r.Top - this.ColWidth / 5 - aPenWidth;
-			for (DrawRootBits dr = DrawRootBits.dwRoot1; dr <= DrawRootBits.dwRoot8; dr++)
+			for (DrawRootBits dr = DrawRootBits.dwRoot1; dr <= DrawRootBits.dwRootMax; dr++)
 			{
 				DrawRootFlagSet DrawRoot_Bit = (DrawRootFlagSet)(1 << (byte)dr);
 				if ((DrawRoot_Bit & this.textGrid.rootInfo[aCol, aRow].drawFlags) != 0)
@@ -1311,7 +1311,7 @@ namespace AlraVio
 			Global.actualPenWidth = ColWidth / 25 + 1;
 			r1 = new Rect { top = 0, left = 0, bottom = 64, right = 64 };
 
-			if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.DblChar) == 0)
+			if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Symbol) == 0)
 			{
 				x = r2.Left;
 				y = r2.Top - this.ColWidth / 8;
@@ -1334,12 +1334,12 @@ namespace AlraVio
 				}
 			}
 
-			if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.SubScript) != 0)
+			if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Sub) != 0)
 			{
 				y += (this.ColWidth * Global.subOffset) / 100;
 			}
 
-			if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.SuperScript) != 0)
+			if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Super) != 0)
 			{
 				y -= (this.ColWidth * Global.subOffset) / 200;
 			}
@@ -1347,11 +1347,11 @@ namespace AlraVio
 			if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Slash) != 0)
 			{
 				aY = (r.Top + (r.Bottom - r.Top) / 2);
-				if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Remark) != 0)
+				if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.cfRem) != 0)
 				{
 					p = new Pen(Global.remColor);
 				}
-				else if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Hole) != 0)
+				else if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Hal) != 0)
 				{
 					p = new Pen(Global.halColor);
 				}
@@ -1364,7 +1364,7 @@ namespace AlraVio
 			}
 			else
 			{
-				if ((this.textGrid.textCell[aCol, aRow].flags & (CharFlagSet.SubScript | CharFlagSet.SuperScript)) == 0)
+				if ((this.textGrid.textCell[aCol, aRow].flags & (CharFlagSet.Sub | CharFlagSet.Super)) == 0)
 				{
 					writer.size = fontSize;
 				}
@@ -1400,7 +1400,7 @@ namespace AlraVio
 						if (Char.IsUpper(this.textGrid.textCell[aCol, aRow].baseChar)) y += 1;
 					}
 
-					if ((this.textGrid.textCell[aCol, aRow].flags & (CharFlagSet.SubScript | CharFlagSet.SuperScript)) == 0)
+					if ((this.textGrid.textCell[aCol, aRow].flags & (CharFlagSet.Sub | CharFlagSet.Super)) == 0)
 					{
 						if (this.textGrid.textCell[aCol, aRow].baseChar <= 'Z')
 						{
@@ -1430,7 +1430,7 @@ namespace AlraVio
 				{
 					writer.style = FontStyle.Regular;
 				}
-				if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Hole) != 0)
+				if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Hal) != 0)
 				{
 					if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Bold) != 0)
 					{
@@ -1441,7 +1441,7 @@ namespace AlraVio
 						writer.color = Global.halColor;
 					}
 				}
-				else if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.Remark) != 0)
+				else if ((this.textGrid.textCell[aCol, aRow].flags & CharFlagSet.cfRem) != 0)
 				{
 					writer.color = Global.remColor;
 				}
@@ -1514,7 +1514,7 @@ namespace AlraVio
 
 
 				if ((this.textGrid.textCell[aCol, aRow].dblChar == 0x01D6)
-					&& ((this.textGrid.rootInfo[aCol, aRow].drawFlags & DrawRootFlagSet.dwRoot1) != 0))     // special handling of cube root
+					&& ((this.textGrid.rootInfo[aCol, aRow].drawFlags & DrawRootFlagSet.dsRoot1) != 0))     // special handling of cube root
 				{
 				}
 				else
@@ -1534,7 +1534,7 @@ namespace AlraVio
 				}
 			}
 
-			if (this.textGrid.rootInfo[aCol, aRow].drawFlags != DrawRootFlagSet.dwRootNil)
+			if (this.textGrid.rootInfo[aCol, aRow].drawFlags != DrawRootFlagSet.dsRootNil)
 			{
 				this.DrawRoot(dcGraph, aCol, aRow, offset);
 			}
@@ -1560,7 +1560,7 @@ namespace AlraVio
 					p.Color = Color.Blue;
 					x = r2.Left + (int)dr * 4;
 					y = r2.Bottom;
-					if ((DrawRoot_Bit & this.textGrid.rootInfo[aCol, aRow].calcFlags) != 0)
+					if (((CalcRootFlagSet)DrawRoot_Bit & this.textGrid.rootInfo[aCol, aRow].calcFlags) != 0)
 					{
 						dcGraph.DrawLine(p, x, y, x, r2.Bottom - 12);
 					}
@@ -1595,7 +1595,7 @@ namespace AlraVio
 			}
 
 			// mark the end of an expression
-			if ((this.textGrid.rootInfo[aCol, aRow].reserveFlags & 2) != 0)
+			if ((this.textGrid.rootInfo[aCol, aRow].reserveFlags & (ExtendFlagSet)2) != 0)
 			{
 				dcGraph.DrawLine(new Pen(Color.Silver), r2.X - 1, r2.Bottom,
 					r2.Right + 1, r2.Bottom);

@@ -66,7 +66,7 @@ namespace AlraVio
             while (tmp != null)
             {
                 next = tmp.next;
-                if ((tmp.flags & TermType.ShowResult) == 0)
+                if ((tmp.flags & TokenFlagSet.Display) == 0)
                 {
                     tmp.prev.next = next;
                     if (next != null)
@@ -524,7 +524,7 @@ namespace AlraVio
                 t.Read(1016046.909);
                 t.id = SymbolIdent.Variable;
                 t.typ = SymbolType.stUnit;
-                t.unit = new Unit(UnitType.ShortTonnes, UnitGroup.Weight);
+                t.unit = new Unit(UnitType.LongTonnes, UnitGroup.Weight);
                 t.unit.exponent = 1;
                 t.unit.symbol = t.name;
                 t.unit.baseValue = t.val;

@@ -150,12 +150,14 @@ namespace AlraVio
 
         /// <summary>
         /// Clicking the box's own surface moves focus to it when it can take focus, which then runs
-        /// MicrophoneBox_GotFocus.
+        /// MicrophoneBox_GotFocus; a right click also opens its menu.
         /// </summary>
         void MicrophoneBox_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             if (CanFocus)
                 Focus();
+            if (e.Button == System.Windows.Forms.MouseButtons.Right)
+                popupMenu.Show(this, e.Location);
         }
 
         /// <summary>
@@ -296,6 +298,14 @@ namespace AlraVio
             toolBar.Items.Add(buttonSendToBack);
             toolBar.Items.Add(sep1);
             toolBar.Items.Add(textBoxName);
+            // the name under which the parser adds the spoken number as a variable
+            textBoxName.Text = mb.MicrophoneName;
+            textBoxName.TextChanged += textBoxName_TextChanged;
+        }
+
+        void textBoxName_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
+        {
+            microBox.MicrophoneName = textBoxName.Text;
         }
 
         void buttonHide_Click(object sender, System.Windows.RoutedEventArgs e)

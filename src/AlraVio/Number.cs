@@ -772,7 +772,7 @@ namespace AlraVio
 			else if (Mode.mathMode == MathAccuracyMode.BigNum)
 				this.big = n;
 
-			if ((this.options & NumberOptionsFlagSet.Trace) != 0 && DebugTools.debug.visible)
+			if ((this.options & NumberOptionsFlagSet.nfTrace) != 0 && DebugTools.debug.visible)
 				DebugTools.debug.SetTraceValue(this);
 		}
 
@@ -790,7 +790,7 @@ namespace AlraVio
 				this.exponent = inf.exponent;
 			}
 
-			if ((this.options & NumberOptionsFlagSet.Trace) != 0 && DebugTools.debug.visible)
+			if ((this.options & NumberOptionsFlagSet.nfTrace) != 0 && DebugTools.debug.visible)
 				DebugTools.debug.SetTraceValue(this);
 		}
 
@@ -808,7 +808,7 @@ namespace AlraVio
 				this.exponent = inf.exponent;
 			}
 
-			if ((this.options & NumberOptionsFlagSet.Trace) != 0 && DebugTools.debug.visible)
+			if ((this.options & NumberOptionsFlagSet.nfTrace) != 0 && DebugTools.debug.visible)
 				DebugTools.debug.SetTraceValue(this);
 		}
 
@@ -817,7 +817,7 @@ namespace AlraVio
 			this.Clear();
 			this.complex = n;
 
-			if ((this.options & NumberOptionsFlagSet.Trace) != 0 && DebugTools.debug.visible)
+			if ((this.options & NumberOptionsFlagSet.nfTrace) != 0 && DebugTools.debug.visible)
 				DebugTools.debug.SetTraceValue(this);
 		}
 
@@ -920,7 +920,7 @@ namespace AlraVio
 				Error.UseErrorTextPos(j.ToString("#:") + e.Message);
 			}
 
-			if ((this.options & NumberOptionsFlagSet.Trace) != 0 && DebugTools.debug != null)
+			if ((this.options & NumberOptionsFlagSet.nfTrace) != 0 && DebugTools.debug != null)
 				DebugTools.debug.SetTraceValue(this);
 
 			if (n.unit != null)
@@ -1016,7 +1016,7 @@ namespace AlraVio
 				Error.UseErrorTextPos(j.ToString("#:") + e.Message);
 			}
 
-			if ((this.options & NumberOptionsFlagSet.Trace) != 0 && DebugTools.debug != null)
+			if ((this.options & NumberOptionsFlagSet.nfTrace) != 0 && DebugTools.debug != null)
 				DebugTools.debug.SetTraceValue(this);
 
 			if (n.unit != null)
@@ -1071,7 +1071,7 @@ namespace AlraVio
 			this._text = s;
 			this.typeFlag = NumTypeFlagSet.tfString;
 
-			if ((this.options & NumberOptionsFlagSet.Trace) != 0 && DebugTools.debug.visible)
+			if ((this.options & NumberOptionsFlagSet.nfTrace) != 0 && DebugTools.debug.visible)
 				DebugTools.debug.SetTraceValue(this);
 		}
 
@@ -1212,7 +1212,7 @@ namespace AlraVio
 
 		void Sort_()
 		{
-			if (AlvaDex.CalcWindow.Error.IsError())
+			if (Error.IsError())
 				return;
 
 			int i;

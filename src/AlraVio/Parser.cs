@@ -344,7 +344,7 @@ namespace AlraVio
 
         private void SetTextPosition(ref Token tk, TChar ch)
         {
-            if ((ch.flags & TokenFlagSet.InPrg) != 0)
+            if ((ch.flags & CharFlagSet.InPrg) != 0)
             {
                 tk.col = (short)ch.longHigh;
             }
@@ -737,7 +737,7 @@ namespace AlraVio
                 SetTextPosition(ref aTerm, dx[0]);
                 operatorMode = false;
 
-                if ((dx[0].options & TokenFlagSet.GridMode) != 0)
+                if ((dx[0].options & CharOptionSet.coSelect) != 0)
                     tk.flags |= TokenFlagSet.RectSelected;
             }
             else
@@ -978,6 +978,7 @@ namespace AlraVio
                 if (sign)
                 {
                     tt = new TChar[2];
+                    tt[0] = dx[0];
                     tt[0].baseChar = '-';
                     AddItem(list, tt);
 
@@ -1009,7 +1010,7 @@ namespace AlraVio
                 nameCheckDisabled = false;
                 TestOperator(dx[0], false);
 
-                if ((dx[0].flags & TokenFlagSet.OpeParenthes) != 0)
+                if ((dx[0].flags & CharFlagSet.cfFunctionCall) != 0)
                 {
                     aItem.flags |= TokenFlagSet.Function;
                     aItem.child = list;
@@ -1078,7 +1079,7 @@ namespace AlraVio
                 }
                 else if (Mode.mathMode == MathAccuracyMode.Decimal)
                 {
-                    aItem.Read(Convert.ToDecimal(xs));
+                    aItem.Read(Convert.ToDecimal(xs, ListTools.culture));
                 }
                 else if (Mode.mathMode == MathAccuracyMode.BigNum)
                 {
@@ -1283,7 +1284,7 @@ namespace AlraVio
                 }
                 else if (state != ParseState.psResult)
                 {
-                    if ((dx[0].options & TokenFlagSet.GridMode) != 0)
+                    if ((dx[0].options & CharOptionSet.coSelect) != 0)
                         aTerm.flags |= TokenFlagSet.RectSelected;
 
                     switch (dx[0].dblChar)

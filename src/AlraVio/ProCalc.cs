@@ -941,13 +941,13 @@ namespace AlraVio
             Token	w,app,first;
             bool	rc=true;
             
-            if ( (TokenFlagSet.List&v.flags)!=0 ) w=v;
+            if ( (TokenFlagSet.RectSelected&v.flags)!=0 ) w=v;
             else w=null;
             app=ListTools.FindToken(v.next,xs);
             first=app;
             while ( app!=null )
             {
-                if ( (TokenFlagSet.List&app.flags)!=0 )
+                if ( (TokenFlagSet.RectSelected&app.flags)!=0 )
                 {
                     if ( w!=null ) return false;
                     w=app;
@@ -1011,7 +1011,7 @@ namespace AlraVio
 
                 if ( (Object)list == (Object)ListTools.gridList && t.id == SymbolIdent.siFunction ) 
                 {
-                    if ( (TokenFlagSet.Parenthesis & n.flags)==0 ) 
+                    if ( (TokenFlagSet.Function & n.flags)==0 ) 
                     {
                         Error.SetErrorMsg(EN.e493,n.col,n.row,n.box);
                     }
@@ -1044,7 +1044,7 @@ namespace AlraVio
                     {
                         bool	xxdim;
                         xxdim=NumberTools.newDimension;
-                        NumberTools.newDimension=(TokenFlagSet.strict&t.flags)!=0;
+                        NumberTools.newDimension=(TokenFlagSet.AddDimension&t.flags)!=0;
                         t.flags=t.flags|TokenFlagSet.Bussy;
                         if (pPage != null) {
                             Error.GetErrorPage(ref xPage,ref str2);
@@ -1085,7 +1085,7 @@ namespace AlraVio
                 }
                 else if ( t.id==SymbolIdent.siFunction) 
                 {
-                    if ( (TokenFlagSet.xSign&n.flags)!=0 )     //integral
+                    if ( (TokenFlagSet.Integral&n.flags)!=0 )     //integral
                     {
                         rc=CalcIntegral(list,ref n,t);
                     }

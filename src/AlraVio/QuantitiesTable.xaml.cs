@@ -355,7 +355,7 @@ namespace AlraVio {
                 FormatList.DoChangeChar = true;
             }
 
-            if(Keyboard.IsKeyDown(Key.Escape)) {
+            if(System.Windows.Input.Keyboard.IsKeyDown(Key.Escape)) {
                 IsEscape = true;
             }
         }
@@ -498,7 +498,7 @@ namespace AlraVio {
 
             string m = (sender as RibbonMenuItem).Name;
             Prefix prefix = GetPrefixType(m);
-            if(Keyboard.IsKeyDown(Key.LeftCtrl) == false) {
+            if(System.Windows.Input.Keyboard.IsKeyDown(Key.LeftCtrl) == false) {
                 fnitem.prefixStart = prefix;
                 fnitem.prefixEnd = Prefix.Nil;
 
@@ -515,7 +515,7 @@ namespace AlraVio {
                 return;
             }
 
-            if (Keyboard.IsKeyDown(Key.LeftCtrl)) {
+            if (System.Windows.Input.Keyboard.IsKeyDown(Key.LeftCtrl)) {
                 if ((fnitem.prefixStart == 0) || 
                     (fnitem.prefixStart == Prefix.AutoPrefix)) {
                     fnitem.prefixStart = prefix;

@@ -57,6 +57,11 @@ namespace AlraVio {
 			Close();
 		}
 
+		private void RibbonButtonDeleteLabel_Click(object sender, RoutedEventArgs e) {
+			labelBox.Free();
+			Close();
+		}
+
 		private void RibbonButtonLabelReference_Click(object sender, RoutedEventArgs e) {
 			LabelTools.LabelReference((sender as SetLabelButton).labelBox);
 			Title = WindowTitle + (sender as SetLabelButton).labelBox.referenceText;

@@ -35,7 +35,7 @@ namespace AlraVio
                     tg.textCell[col, row].textGrid = null;
                     tg.textCell[col, row].options = CharOptionSet.coNil;
 
-                    if (tg.textCell[col, row].long64 != 0 && (tg.textCell[col, row].flags & CharFlagSet.cfLogTran) == 0) {
+                    if (tg.textCell[col, row].long64 != 0 && (tg.textCell[col, row].flags & CharFlagSet.cfRem) == 0) {
                         bussyMatrix[col, row] = 1;
                     }
                     else
@@ -55,13 +55,13 @@ namespace AlraVio
             for (int col = 0; col <= tg.highCol; col++)
                 for (int row = 0; row <= tg.highRow; row++) {
 
-                    if ((tg.textCell[col, row].flags & CharFlagSet.cfGroupBegin) != 0
-                        && (tg.textCell[col, row + 1].flags & CharFlagSet.cfSlash) == 0)
-                            tg.textCell[col, row].flags &= ~CharFlagSet.cfGroupBegin;
+                    if ((tg.textCell[col, row].flags & CharFlagSet.Numerator) != 0
+                        && (tg.textCell[col, row + 1].flags & CharFlagSet.Slash) == 0)
+                            tg.textCell[col, row].flags &= ~CharFlagSet.Numerator;
 
-                    if ((tg.textCell[col, row].flags & CharFlagSet.cfGroupEnd) != 0
-                        && (tg.textCell[col, row - 1].flags & CharFlagSet.cfSlash) == 0)
-                            tg.textCell[col, row].flags &= ~CharFlagSet.cfGroupEnd;
+                    if ((tg.textCell[col, row].flags & CharFlagSet.Denominator) != 0
+                        && (tg.textCell[col, row - 1].flags & CharFlagSet.Slash) == 0)
+                            tg.textCell[col, row].flags &= ~CharFlagSet.Denominator;
 
                     if ((tg.textCell[col, row].flags & CharFlagSet.cfRoot) != 0
                         && tg.textCell[col, row].dblChar == 0)
@@ -130,7 +130,7 @@ namespace AlraVio
                     bussyMatrix[col, row] = 0;
                 }
                 if (ch.dblChar != 0) {
-                    if (((ch.flags & (CharFlagSet.cfLogTran | CharFlagSet.cfSqrtLberg
+                    if (((ch.flags & (CharFlagSet.cfRem | CharFlagSet.cfSqrtLberg
                        | CharFlagSet.cfSqrtLberd)) == 0
                        || ch.dblChar == 505) || ch.dblChar == 507)
                     {
@@ -198,8 +198,8 @@ namespace AlraVio
             GridPos result = new GridPos();
             result.col = col;
             result.row = row;
-            if ((tg.textCell[col, row].flags & CharFlagSet.cfSlash) != 0) {
-                while (col <= tg.highCol && (tg.textCell[col, row].flags & CharFlagSet.cfSlash) != 0) {
+            if ((tg.textCell[col, row].flags & CharFlagSet.Slash) != 0) {
+                while (col <= tg.highCol && (tg.textCell[col, row].flags & CharFlagSet.Slash) != 0) {
                     bussyMatrix[col, row] = 0;
                     col++;
                 }
@@ -237,14 +237,14 @@ namespace AlraVio
             for (i = fromCol; i <= toCol; i++) {
                 if (GetDownChar(tg, i, fromRow, toRow, ref ch, ref curRow) || isString) {
                     if (!(integralParm && ch.dblChar == 0)) {
-                        if (isString || (ch.dblChar != 0 && ((ch.flags & (CharFlagSet.cfLogTran
+                        if (isString || (ch.dblChar != 0 && ((ch.flags & (CharFlagSet.cfRem
                                        | CharFlagSet.cfSqrtLberg | CharFlagSet.cfSqrtLberd)) == 0
                                        || ch.dblChar == 505 || ch.dblChar == 507))
                             ) {
                             Connect(tg, i, curRow);
                             if (ch.baseChar == '\"') isString = !isString;
 
-                            if ((ch.flags & CharFlagSet.cfSlash) != 0
+                            if ((ch.flags & CharFlagSet.Slash) != 0
                                && (ch.flags & CharFlagSet.cfSlashEnd) == 0) {
                                 if (!TestSpace(tg, i, i, fromRow, curRow - 1)
                                     || !TestSpace(tg, i, i, curRow + 1, toRow)) {
@@ -415,32 +415,32 @@ namespace AlraVio
             ref bool topExtention, ref bool botExtention) {
 
             if ((tg.textCell[x, aRow].flags & CharFlagSet.cfSqrt) != 0
-                && (tg.textCell[x, aRow].flags & CharFlagSet.cfLogTran) == 0) {
+                && (tg.textCell[x, aRow].flags & CharFlagSet.cfRem) == 0) {
                 topExtention = true;
                 botExtention = true;
             }
             else if ((tg.textCell[x, aRow].flags & (CharFlagSet.cfSqrtLberg | CharFlagSet.cfSqrtLberd )) != 0
-                && (tg.textCell[x, aRow].flags & CharFlagSet.cfLogTran) == 0) {
+                && (tg.textCell[x, aRow].flags & CharFlagSet.cfRem) == 0) {
                 if (aRow > 0 && ((tg.textCell[x, aRow - 1].flags & CharFlagSet.cfSqrtRight) != 0)
-                    && (tg.textCell[x, aRow - 1].flags & CharFlagSet.cfLogTran) == 0)
+                    && (tg.textCell[x, aRow - 1].flags & CharFlagSet.cfRem) == 0)
                     topExtention = true;
                 if ((aRow < tg.highRow) && ((tg.textCell[x, aRow + 1].flags & CharFlagSet.cfSqrtRight) != 0)
-                && (tg.textCell[x, aRow + 1].flags & CharFlagSet.cfLogTran) == 0)
+                && (tg.textCell[x, aRow + 1].flags & CharFlagSet.cfRem) == 0)
                     botExtention = true;
             }
 
-            if ((tg.textCell[x, aRow].flags & CharFlagSet.cfSlash) != 0
-                && (tg.textCell[x, aRow].flags & CharFlagSet.cfLogTran) == 0) {
+            if ((tg.textCell[x, aRow].flags & CharFlagSet.Slash) != 0
+                && (tg.textCell[x, aRow].flags & CharFlagSet.cfRem) == 0) {
                 topExtention = true;
                 botExtention = true;
             }
             else {
-                if ((tg.textCell[x, aRow].flags & CharFlagSet.cfGroupEnd) != 0
-                    && (tg.textCell[x, aRow].flags & CharFlagSet.cfLogTran) == 0)
+                if ((tg.textCell[x, aRow].flags & CharFlagSet.Denominator) != 0
+                    && (tg.textCell[x, aRow].flags & CharFlagSet.cfRem) == 0)
                     topExtention = true;
 
-                if ((tg.textCell[x, aRow].flags & CharFlagSet.cfGroupBegin) != 0
-                    && (tg.textCell[x, aRow].flags & CharFlagSet.cfLogTran) == 0)
+                if ((tg.textCell[x, aRow].flags & CharFlagSet.Numerator) != 0
+                    && (tg.textCell[x, aRow].flags & CharFlagSet.cfRem) == 0)
                     botExtention = true;
             }
 
@@ -475,7 +475,7 @@ namespace AlraVio
             left = aCol;
             while (left >= 0) {
                 if (tg.textCell[left, aRow].long64 != 0
-                    && (tg.textCell[left, aRow].flags & CharFlagSet.cfLogTran) == 0) {
+                    && (tg.textCell[left, aRow].flags & CharFlagSet.cfRem) == 0) {
                     Result = true;
                     aleft = left;
                     if ((tg.textCell[left, aRow].flags & CharFlagSet.cfLim) != 0
@@ -510,8 +510,8 @@ namespace AlraVio
             bool isString = false;
             while (right <= tg.highCol) {
                 if (((tg.textCell[right, aRow].long64 != 0
-                         && (tg.textCell[right, aRow].flags & CharFlagSet.cfLogTran) == 0)
-                    || (tg.rootInfo[right, aRow].extendFlags & ExtentsFlagSet.xfReplaceExtent) != 0) 
+                         && (tg.textCell[right, aRow].flags & CharFlagSet.cfRem) == 0)
+                    || (tg.rootInfo[right, aRow].extendFlags & ExtendFlagSet.xfReplaceExtent) != 0) 
                       || isString) {
                     Result = true;
                     aright = right;

@@ -430,7 +430,7 @@ namespace AlraVio
                         // If equal was found and we are in single position mode and there is something afteer equal and we dont have a textbox with variable name active.
                     }
                     // x = 29 * 4 + 6; x
-                    else if (eqSign && wsMode == WSMode.wsSinglePos && tg.textCell[col, aRow].long64 != 0 && (tg.textCell[col, aRow].flags & (CharFlagSet.cfHidden | CharFlagSet.cfBeolText)) == 0)
+                    else if (eqSign && wsMode == WSMode.wsSinglePos && tg.textCell[col, aRow].long64 != 0 && (tg.textCell[col, aRow].flags & CharFlagSet.cfRem) == 0)
                     {
                         wsMode = WSMode.wsSingle;
                     }
@@ -699,7 +699,7 @@ namespace AlraVio
         /// <returns></returns>
         private bool TestSubscriptError()
         {
-            if ((readChar.flags & (CharFlagSet.cfSubScript)) != 0)
+            if ((readChar.flags & (CharFlagSet.Sub)) != 0)
             {
                 ScannError(EN.e104);
                 return false;
@@ -822,7 +822,7 @@ namespace AlraVio
         /// <param name="tmpString"></param>
         private void ReadVariableName(ref TChar ch, ref string tmpString)
         {
-            bool exp = (readChar.flags & CharFlagSet.cfExponential) != 0;
+            bool exp = (readChar.flags & CharFlagSet.Super) != 0;
             bool word = true;
             bool checkErr = false;
             bool linkWords = false;
@@ -832,7 +832,7 @@ namespace AlraVio
                 ch = readChar;
 
                 bool prevLink = linkWords;
-                linkWords = ((readChar.flags & CharFlagSet.cfLinkedAlpha) != 0 || Global.linkLetters);
+                linkWords = ((readChar.flags & CharFlagSet.cfAlpha) != 0 || Global.linkLetters);
                 int charCol = readChar.col;
 
                 cont = GetChar(ref readChar);
@@ -847,7 +847,7 @@ namespace AlraVio
 
                 if (!cont) return;
 
-                if (((readChar.flags & CharFlagSet.cfExponential) != 0 && !exp) || (exp && (readChar.flags & CharFlagSet.cfExponential) == 0))
+                if (((readChar.flags & CharFlagSet.Super) != 0 && !exp) || (exp && (readChar.flags & CharFlagSet.Super) == 0))
                 {
                     awaitOperator = true;
                     return;
@@ -855,20 +855,20 @@ namespace AlraVio
 
                 if ((readChar.dblChar >= '0' && readChar.dblChar <= '9') || (readChar.dblChar >= 'A' && readChar.dblChar <= 'Z') || (readChar.dblChar >= 97 && readChar.dblChar <= 122) || (readChar.dblChar >= 353 && readChar.dblChar <= 378) || (readChar.dblChar >= 321 && readChar.dblChar <= 346))
                 {
-                    if ((readChar.flags & (CharFlagSet.cfSubScript)) != 0 && !checkErr)
+                    if ((readChar.flags & (CharFlagSet.Sub)) != 0 && !checkErr)
                         checkErr = true;
                     else
                     {
-                        if ((readChar.flags & (CharFlagSet.cfSubScript)) != 0 && checkErr)
+                        if ((readChar.flags & (CharFlagSet.Sub)) != 0 && checkErr)
                         {
                             awaitOperator = true;
                             return;
                         }
                     }
 
-                    if ((readChar.flags & (CharFlagSet.cfSubScript)) == 0)
+                    if ((readChar.flags & (CharFlagSet.Sub)) == 0)
                     {
-                        if (((readChar.flags & CharFlagSet.cfLinkedAlpha) == 0 && !Global.linkLetters) ^ !linkWords || (!linkWords && (readChar.flags & CharFlagSet.cfLinkedAlpha) == 0))
+                        if (((readChar.flags & CharFlagSet.cfAlpha) == 0 && !Global.linkLetters) ^ !linkWords || (!linkWords && (readChar.flags & CharFlagSet.cfAlpha) == 0))
                         {
 
                             awaitOperator = true;
@@ -1089,12 +1089,12 @@ namespace AlraVio
                     if (doRead == false)
                         return doRead;
 
-                    if ((readChar.flags & CharFlagSet.cfExponential) != 0 && expoMode == false)
+                    if ((readChar.flags & CharFlagSet.Super) != 0 && expoMode == false)
                     {
                         return doRead;
                     }
 
-                    if ((readChar.flags & CharFlagSet.cfExponential) == 0 && expoMode == true)
+                    if ((readChar.flags & CharFlagSet.Super) == 0 && expoMode == true)
                     {
                         return doRead;
                     }
@@ -1149,7 +1149,7 @@ namespace AlraVio
                 // In the same column
                 if (readChar.row == prevChar.row && readChar.col == prevChar.col + 1)
                 {
-                    if ((readChar.flags & CharFlagSet.cfSubScript) != 0)
+                    if ((readChar.flags & CharFlagSet.Sub) != 0)
                     {
                         ch = new TChar();
                         ScannError(EN.e104);
@@ -1710,7 +1710,7 @@ namespace AlraVio
                             cnt--;
                         }
 
-                        if ((tg.textCell[col, actRow].flags & (CharFlagSet.cfSubScript | CharFlagSet.cfSummaFrom))
+                        if ((tg.textCell[col, actRow].flags & CharFlagSet.Sub)
                             != 0)
                         {
                             re = RootErr.missingRootLineError;
@@ -2269,7 +2269,7 @@ namespace AlraVio
 
             while (cont)
             {
-                if ((readChar.flags & (CharFlagSet.cfHidden | CharFlagSet.cfBeolText)) != 0)
+                if ((readChar.flags & CharFlagSet.cfRem) != 0)
                 {
                     readChar = new TChar();
                 }
@@ -2280,12 +2280,12 @@ namespace AlraVio
                 if (integralLimiter && actRow != integralRow)
                     return bRtn;
 
-                if (expoMode && ((readChar.flags & CharFlagSet.cfExponential) == 0))
+                if (expoMode && ((readChar.flags & CharFlagSet.Super) == 0))
                 {
                     return bRtn;
                 }
 
-                if (!expoMode && ((readChar.flags & CharFlagSet.cfExponential) != 0))
+                if (!expoMode && ((readChar.flags & CharFlagSet.Super) != 0))
                 {
                     bRtn = ReadExpo();
 

@@ -23,8 +23,8 @@ namespace AlraVio
             this.Closed += new EventHandler(WindowNumberKeys_Closed);
             this.MouseLeftButtonDown += new MouseButtonEventHandler(WindowNumberKeys_MouseLeftButtonDown);
             this.SizeChanged += new SizeChangedEventHandler(WindowNumberKeys_SizeChanged);
-            this.TextInput += new TextCompositionEventHandler(AlraVio.VKeyboard.KeyConverter.Handle_TextInput);
-            this.PreviewKeyDown += new KeyEventHandler(AlraVio.VKeyboard.KeyConverter.Handle_KeyDown);
+            this.TextInput += new TextCompositionEventHandler(VKeyboard.KeyConverter.Handle_TextInput);
+            this.PreviewKeyDown += new KeyEventHandler(VKeyboard.KeyConverter.Handle_KeyDown);
             this.Activated += new EventHandler(WindowNumberKeys_Activated);
             this.Deactivated += new EventHandler(WindowNumberKeys_Deactivated);
             this.LocationChanged += new EventHandler(WindowNumberKeys_LocationChanged);
@@ -164,85 +164,85 @@ namespace AlraVio
             {
                 case "Key1":
                     ch ='1';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad1);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad1);
                     break;
                 case "Key2":
                     ch ='2';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad2);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad2);
                     break;
                 case "Key3":
                     ch ='3';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad3);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad3);
                     break;
                 case "Key4":
                     ch ='4';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad4);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad4);
                     break;
                 case "Key5":
                     ch ='5';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad5);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad5);
                     break;
                 case "Key6":
                     ch ='6';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad6);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad6);
                     break;
                 case "Key7":
                     ch ='7';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad7);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad7);
                     break;
                 case "Key8":
                     ch ='8';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad8);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad8);
                     break;
                 case "Key9":
                     ch ='9';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad9);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad9);
                     break;
                 case "Key0":
                     ch ='0';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad0);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.NumPad0);
                     break;
                 case "KeyDiv":
                     ch ='/';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Divide);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Divide);
                     break;
                 case "KeyMul":
                     ch ='*';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Multiply);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Multiply);
                     break;
                 case "KeySub":
                     ch ='-';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Subtract);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Subtract);
                     break;
                 case "KeyAdd":
                     ch ='+';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Add);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Add);
                     break;
                 case "KeyEnter":
                     ch ='\r';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Return);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Return);
                     shiftCtrl  = System.Windows.Input.ModifierKeys.Control;
                     break;
                 case "KeySpace":
                     ch =' ';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Space);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Space);
                     break;
                 case "KeyDecimal":
                     ch ='.';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Decimal);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Decimal);
                     break;
                 case "KeyNewLine":
                     ch ='\r';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Return);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Return);
                     shiftCtrl  = System.Windows.Input.ModifierKeys.Shift;
                     break;
                 case "KeyBack":
                     ch ='\b';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Back);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.Back);
                     break;
                 case "KeyEqual":
                     ch ='=';
-                    keyValue = AlraVio.VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.OemPlus);
+                    keyValue = VKeyboard.KeyConverter.GetKeyValue(System.Windows.Input.Key.OemPlus);
                     break;
             }
         }

@@ -2,11 +2,11 @@
  * Turns evaluated worksheet results into visible output: charts, label texts, result boxes and
  * tables, with optional speech. ShowResultList drives one refresh pass. It first updates chart,
  * label and undocked result boxes that refer to variables by name. Then it creates a ResultBox for
- * every term flagged for automatic refresh, and either shows that box or copies its cells into the
- * math box grid. ValToStr is the shared formatter that gives every writer its mantissa, exponent
- * or SI prefix, and unit text, while WriteValue places those pieces and collects spoken text;
- * tables are laid out in two passes that first record each entry's text and start cell, then size
- * the grid and write the recorded text.
+ * every term flagged Display (a term that ends in '='), and either shows that box or copies its
+ * cells into the math box grid. ValToStr is the shared formatter that gives every writer its
+ * mantissa, exponent or SI prefix, and unit text, while WriteValue places those pieces and
+ * collects spoken text; tables are laid out in two passes that first record each entry's text and
+ * start cell, then size the grid and write the recorded text.
  */
 namespace AlraVio
 {
@@ -668,19 +668,19 @@ using Microsoft.Win32;
 	    // Picks the label text by type flag in a fixed order: numeric values, then logical, string
 	    // and endless. A token with none of these flags leaves the label text unchanged.
 	    if((n.typeFlag & (NumTypeFlagSet.Value | 
-		    NumTypeFlagSet.Complex | NumTypeFlagSet.Matrix)) != 0)
+		    NumTypeFlagSet.tfComplex | NumTypeFlagSet.Matrix)) != 0)
 	    {
 		WriteLabel(lb, n);
 	    }
 	    else 
-		if((n.typeFlag & NumTypeFlagSet.Logical) != 0)
+		if((n.typeFlag & NumTypeFlagSet.Boolean) != 0)
 		{
 		    // Number.IsNull decides FALSE; every other logical value shows TRUE.
 		    if(Number.IsNull(n)) lb.Text = "FALSE";
 		    else lb.Text = "TRUE";
 		}
 		else 
-		    if((n.typeFlag & NumTypeFlagSet.Str) != 0)
+		    if((n.typeFlag & NumTypeFlagSet.tfString) != 0)
 		    {
 		        lb.Text = n.text;
 		    }
@@ -964,13 +964,13 @@ using Microsoft.Win32;
 		    ni.nex.postResultString = "";
 		    ni.nex.unitString = "";
 
-		    if((ni.typeFlag & NumTypeFlagSet.Logical) != 0)
+		    if((ni.typeFlag & NumTypeFlagSet.Boolean) != 0)
 		    {
 		        if(Number.IsNull(ni)) PutFastGridString(rb.textGrid, "FALSE", ni);
 		        else PutFastGridString(rb.textGrid, "TRUE", ni);
 		    }
 		    else
-		        if((ni.typeFlag & NumTypeFlagSet.Str) != 0)
+		        if((ni.typeFlag & NumTypeFlagSet.tfString) != 0)
 		        {
 			    PutFastString(rb, ni);
 		        }
@@ -989,7 +989,7 @@ using Microsoft.Win32;
 			            PutFastGridString(rb.textGrid, "NIL", ni);
 			        }
 			        else
-				    if((ni.typeFlag & (NumTypeFlagSet.Value | NumTypeFlagSet.Complex | NumTypeFlagSet.Matrix)) != 0)
+				    if((ni.typeFlag & (NumTypeFlagSet.Value | NumTypeFlagSet.tfComplex | NumTypeFlagSet.Matrix)) != 0)
 				    {
 				        WriteValue(rb, ni, dotPos, true);
 			                // usedCol takes the widest entry so that the next column starts after
@@ -1101,7 +1101,7 @@ using Microsoft.Win32;
 		ni.nex.postResultString = "";
 		ni.nex.unitString = "";
 
-		if((ni.typeFlag & NumTypeFlagSet.Logical) != 0)
+		if((ni.typeFlag & NumTypeFlagSet.Boolean) != 0)
 		{
 		    if (Number.IsNull(ni))
 		    {
@@ -1113,7 +1113,7 @@ using Microsoft.Win32;
 		    }
 		}
 		else 
-		    if((ni.typeFlag & NumTypeFlagSet.Str) != 0)
+		    if((ni.typeFlag & NumTypeFlagSet.tfString) != 0)
 		    {
 			PutFastString(rb, ni);
 		    }
@@ -1132,7 +1132,7 @@ using Microsoft.Win32;
 			        PutFastGridString(rb.textGrid, "NIL", ni);
 			    }
 			    else
-				if((ni.typeFlag & (NumTypeFlagSet.Value | NumTypeFlagSet.Complex | NumTypeFlagSet.Matrix)) != 0)
+				if((ni.typeFlag & (NumTypeFlagSet.Value | NumTypeFlagSet.tfComplex | NumTypeFlagSet.Matrix)) != 0)
 				{
 			            WriteValue(rb, ni, dotPos, true);
 			            rb.textGrid.usedCol = Math.Max(rb.textGrid.usedCol, rb.textGrid.actCol);
@@ -1337,7 +1337,7 @@ using Microsoft.Win32;
 	             tg.rootInfo[tg.actCol, tg.actRow].long64 == 0)
 	    {
 	        tg.textCell[tg.actCol, tg.actRow].dblChar = s[i];
-	        tg.textCell[tg.actCol, tg.actRow].flags = (CharFlagSet.Exponent | CharFlagSet.Hal);
+	        tg.textCell[tg.actCol, tg.actRow].flags = (CharFlagSet.Super | CharFlagSet.Hal);
 	        tg.actCol ++;
 	    }
 	    else
@@ -1658,7 +1658,7 @@ using Microsoft.Win32;
 	    }
 	    else
 	    {
-		if(mb.ePrefix != Prefix.Null)
+		if(mb.ePrefix != Prefix.Nil)
 		{
 	            minExponent = GetPrefixValue(mb.ePrefix);
 	            preExponent = GetPrefixValue(mb.aPrefix);
@@ -2775,7 +2775,7 @@ using Microsoft.Win32;
 		        }
 	                rb.textGrid.WriteString(" 10", CharFlagSet.Hal);
 		        c = new TChar();
-		        c.flags = (CharFlagSet.Exponent | CharFlagSet.Hal);
+		        c.flags = (CharFlagSet.Super | CharFlagSet.Hal);
 		        for(int i = 0; i < exponentString.Length; i++)
 		        {
 		            c.baseChar = exponentString[i];
@@ -2811,14 +2811,14 @@ using Microsoft.Win32;
 	//------------------------------------------------------------
 	private void WriteEndless(Box b)
 	{
-	// Writes the endless symbol as a single cell at the cursor, flagged Endless and Hal; the box
+	// Writes the endless symbol as a single cell at the cursor, flagged Symbol and Hal; the box
 	// must be a MathBox.
 	TChar t;
 
 	    t = new TChar();
 	    TextGrid rg = ((MathBox)b).textGrid;
 	    t.baseChar = '¥';
-	    t.flags |= (CharFlagSet.Endless | CharFlagSet.Hal);
+	    t.flags |= (CharFlagSet.Symbol | CharFlagSet.Hal);
 	    WriteTChar(rg, t);
 	}
 
@@ -2907,7 +2907,7 @@ using Microsoft.Win32;
 	    // Type flags are tested in a fixed order, so a value with several flags takes the first
 	    // branch that matches; only numeric values get the '#' format texts.
 	    if((n.typeFlag & (NumTypeFlagSet.Value | 
-		    NumTypeFlagSet.Complex | NumTypeFlagSet.Matrix)) != 0)
+		    NumTypeFlagSet.tfComplex | NumTypeFlagSet.Matrix)) != 0)
 	    {
 		WritePreFormat(rb);
 		WriteValue(rb, n, 0, false);
@@ -2920,7 +2920,7 @@ using Microsoft.Win32;
 		    WriteFraction(rb, n);
 		}
 		else
-		    if((n.typeFlag & NumTypeFlagSet.Logical) != 0)
+		    if((n.typeFlag & NumTypeFlagSet.Boolean) != 0)
 		    {
 			if (Number.IsNull(n))
 		        {
@@ -2934,7 +2934,7 @@ using Microsoft.Win32;
 		        }
 		    }
 		    else 
-			if((n.typeFlag & NumTypeFlagSet.Str) != 0)
+			if((n.typeFlag & NumTypeFlagSet.tfString) != 0)
 			{
 			    WriteString(rb, n);
 		            if(rb.talkResult) Speaker.Say(talk + n.text);
@@ -3109,8 +3109,8 @@ using Microsoft.Win32;
             tk = ListTools.gridList.GetFirstTerm();
 	    while(tk != null)
 	    {
-	        // Only terms flagged AutomaticRefresh get a new result here.
-	        if((tk.flags & TokenFlagSet.AutomaticRefresh) != 0)
+	        // Only terms flagged Display (ended by '=') get a new result here.
+	        if((tk.flags & TokenFlagSet.Display) != 0)
 	        {
 	            Error.SetErrorPos(tk.col, tk.row, tk.box);
 	            ResultBox rb = NewResultPos(tk);

@@ -72,7 +72,7 @@ namespace SmartElectric
 
 
             result = self.GetMfParms(args, ref names, ref ask);
-            if (this.Result() != null)
+            if (result && this.Result() != null)
                 self.Read(this.Result());
             else
                 self.SetNil();

@@ -1,7 +1,48 @@
+using System.Collections.Generic;
 using AlraVio;
 
 namespace SmartGeometric
 {
+    public class Rectangles : SmartFunction
+    {
+        public NamedNumber a = null;
+        public NamedNumber b = null;
+        public NamedNumber d = null;
+        public NamedNumber A = null;
+        public NamedNumber P = null;
+        public bool IsSquare = false;
+        internal bool Execute(Number self, Token[] args)
+        {
+            self.SetNil();
+            IsSquare = args[2] == null;
+            this.names = new List<NamedNumber> { };
+            names.Add(new NamedNumberRectangle_a() { name = "a", parent = this });
+            names.Add(new NamedNumberRectangle_b() { name = "b", parent = this });
+            names.Add(new NamedNumberRectangle_d() { name = "d", parent = this });
+            names.Add(new NamedNumberRectangle_A() { name = "A", parent = this });
+            names.Add(new NamedNumberRectangle_P() { name = "P", parent = this });
+
+            a = names.Find(x => x.name.Equals("a"));
+            b = names.Find(x => x.name.Equals("b"));
+            d = names.Find(x => x.name.Equals("d"));
+            A = names.Find(x => x.name.Equals("A"));
+            P = names.Find(x => x.name.Equals("P"));
+
+            if (self.GetMfParms(args, ref names, ref ask))
+            {
+                if (Result() != null)
+                {
+                    self.Read(Result());
+                    return true;
+                }
+                else
+                    self.SetNil();
+            }
+
+            return false;
+        }
+    }
+
     public class NamedNumberRectangle_a : NamedNumber
     {
         public override Number GetNumber()

@@ -1,6 +1,0 @@
-namespace AlraVio
-{
-    public class WindowFunctions : System.Windows.Window
-    {
-    }
-}
