@@ -148,8 +148,12 @@ namespace AlraVio
 
             if (Error.IsError())
                 ShowError();
-            else if (Warning.IsMessage)
-                MainWindow.statusText = Warning.text;
+            else
+            {
+                Global.window.ResetFocus();
+                if (Warning.IsMessage)
+                    MainWindow.statusText = Warning.text;
+            }
             Global.mainForm.RefreshBoxList();
         }
 

@@ -115,7 +115,8 @@ namespace AlraVio
       if (IsAxis)
         {
         rb.TableAxisVisible  =  false;
-        Global.actualResultBox  =  DisplayTools.RefreshTable(rb, rb.tok);
+        new Display().WriteTable(rb, rb.tok);
+        Global.actualResultBox  =  rb;
         }
 
       token = rb.tok;
@@ -233,7 +234,8 @@ namespace AlraVio
         if (IsAxis)
           {
           resultBox.TableAxisVisible  =  true;
-          Global.actualResultBox  =  DisplayTools.RefreshTable(resultBox, resultBox.tok);
+          new Display().WriteTable(resultBox, resultBox.tok);
+          Global.actualResultBox  =  resultBox;
           }
 
         if (token != null)

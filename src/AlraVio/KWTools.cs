@@ -441,7 +441,8 @@ namespace AlraVio
                     for (Token v = fl.parent.GetFirstTerm().next; v != null; v = v.next)
                         if (v.id == SymbolIdent.Variable) dbg.SetGlobalValue(v);
                 dbg.ShowWatchValues();
-                MainWindow.statusText = "Break: " + tk.name;
+                if (tk.box is ProgramBox)
+                    MainWindow.statusText = "Break in line " + (((ProgramBox)tk.box).ed.GetLineFromCharIndex(tk.col) + 1).ToString();
                 System.Windows.Input.CommandManager.InvalidateRequerySuggested();
             }));
             while (!dbg.continues)

@@ -925,7 +925,7 @@ namespace AlraVio
 		{
 			int col = this.textGrid.actCol;
 			int row = this.textGrid.actRow;
-			if (row >= 0)
+			if (row > 0)
 			{
 				while (col - 2 >= 0 && (this.textGrid.textCell[col - 2, row].flags & CharFlagSet.Numerator) != 0)
 				{

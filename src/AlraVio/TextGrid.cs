@@ -547,7 +547,7 @@ namespace AlraVio
         }
 
         // the fraction line from col on in row covers the parts above and below it;
-        // markGroups flags those parts as numerator and denominator
+        // markGroups flags the part above as numerator, which the router follows down to the line
         public void TestForSlash(int col, int row, bool markGroups)
         {
             int c = col, last = col;
@@ -577,10 +577,9 @@ namespace AlraVio
                     textCell[i, row].baseChar = Global.chSlash;
                     textCell[i, row].flags = CharFlagSet.Symbol | CharFlagSet.Slash | (around & (CharFlagSet.Hal | CharFlagSet.cfRem));
 
-                    if (markGroups)
+                    if (markGroups && row > 0 && textCell[i, row - 1].baseChar != 0)
                     {
-                        if (row > 0 && textCell[i, row - 1].baseChar != 0) textCell[i, row - 1].flags |= CharFlagSet.Numerator;
-                        if (row < highRow && textCell[i, row + 1].baseChar != 0) textCell[i, row + 1].flags |= CharFlagSet.Denominator;
+                        textCell[i, row - 1].flags |= CharFlagSet.Numerator;
                     }
                 }
                 else

@@ -177,10 +177,15 @@ namespace AlraVio
                     if (!PutChar(t) || !PutChar(NewChar(Scanner.cut, i))) return false;
                     i++;
                 }
-                else
+                else if ("+-*/^&|()[]{},':.".IndexOf(c) >= 0)
                 {
                     if (!Put(c.ToString(), i)) return false;
                     i++;
+                }
+                else
+                {
+                    Error.SetErrorMsg(EN.e102, i, 0, pb);
+                    return false;
                 }
             }
             return Put("\n", s.Length);

@@ -77,7 +77,7 @@ namespace AlraVio
         private void ButtonChartSerieArea_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Area;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Area;
             SetCheckMark(SeriesChartType.Area);
         }
@@ -85,7 +85,7 @@ namespace AlraVio
         private void ButtonChartSerieBar_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Bar;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Bar;
             SetCheckMark(SeriesChartType.Bar);
         }
@@ -93,14 +93,14 @@ namespace AlraVio
         private void ButtonChartSerieBoxPlot_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.BoxPlot;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.BoxPlot;
             SetCheckMark(SeriesChartType.BoxPlot);
         }
         private void ButtonChartSerieBubble_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Bubble;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Bubble;
             SetCheckMark(SeriesChartType.Bubble);
         }
@@ -108,7 +108,7 @@ namespace AlraVio
         private void ButtonChartSerieCandleStick_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Candlestick;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Candlestick;
             SetCheckMark(SeriesChartType.Candlestick);
         }
@@ -116,7 +116,7 @@ namespace AlraVio
         private void ButtonChartSerieColumn_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Column;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Column;
             SetCheckMark(SeriesChartType.Column);
         }
@@ -124,7 +124,7 @@ namespace AlraVio
         private void ButtonChartSerieDoughnut_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Doughnut;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Doughnut;
             SetCheckMark(SeriesChartType.Doughnut);
         }
@@ -132,7 +132,7 @@ namespace AlraVio
         private void ButtonChartSerieErrorBar_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.ErrorBar;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.ErrorBar;
             SetCheckMark(SeriesChartType.ErrorBar);
         }
@@ -140,7 +140,7 @@ namespace AlraVio
         private void ButtonChartSerieFastLine_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.FastLine;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.FastLine;
             SetCheckMark(SeriesChartType.FastLine);
         }
@@ -148,7 +148,7 @@ namespace AlraVio
         private void ButtonChartSerieFastPoint_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.FastPoint;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.FastPoint;
             SetCheckMark(SeriesChartType.FastPoint);
         }
@@ -156,7 +156,7 @@ namespace AlraVio
         private void ButtonChartSerieFunnel_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Funnel;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Funnel;
             SetCheckMark(SeriesChartType.Funnel);
         }
@@ -164,7 +164,7 @@ namespace AlraVio
         private void ButtonChartSerieKagi_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Kagi;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Kagi;
             SetCheckMark(SeriesChartType.Kagi);
         }
@@ -172,7 +172,7 @@ namespace AlraVio
         private void ButtonChartSerieLine_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Line;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Line;
             SetCheckMark(SeriesChartType.Line);
         }
@@ -180,7 +180,7 @@ namespace AlraVio
         private void ButtonChartSeriePie_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Pie;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Pie;
             SetCheckMark(SeriesChartType.Pie);
         }
@@ -188,7 +188,7 @@ namespace AlraVio
         private void ButtonChartSeriePoint_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Point;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Point;
             SetCheckMark(SeriesChartType.Point);
         }
@@ -196,7 +196,7 @@ namespace AlraVio
         private void ButtonChartSeriePointAndFigure_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.PointAndFigure;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.PointAndFigure;
             SetCheckMark(SeriesChartType.PointAndFigure);
         }
@@ -204,7 +204,7 @@ namespace AlraVio
         private void ButtonChartSeriePolar_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Polar;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Polar;
             SetCheckMark(SeriesChartType.Polar);
         }
@@ -212,7 +212,7 @@ namespace AlraVio
         private void ButtonChartSeriePyramid_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Pyramid;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Pyramid;
             SetCheckMark(SeriesChartType.Pyramid);
         }
@@ -220,7 +220,7 @@ namespace AlraVio
         private void ButtonChartSerieRadar_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Radar;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Radar;
             SetCheckMark(SeriesChartType.Radar);
         }
@@ -228,7 +228,7 @@ namespace AlraVio
         private void ButtonChartSerieRange_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Range;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Range;
             SetCheckMark(SeriesChartType.Range);
         }
@@ -236,7 +236,7 @@ namespace AlraVio
         private void ButtonChartSerieRangeBar_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.RangeBar;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.RangeBar;
             SetCheckMark(SeriesChartType.RangeBar);
         }
@@ -244,7 +244,7 @@ namespace AlraVio
         private void ButtonChartSerieRangeColumn_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.RangeColumn;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.RangeColumn;
             SetCheckMark(SeriesChartType.RangeColumn);
         }
@@ -252,7 +252,7 @@ namespace AlraVio
         private void ButtonChartSerieRenko_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Renko;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Renko;
             SetCheckMark(SeriesChartType.Renko);
         }
@@ -260,7 +260,7 @@ namespace AlraVio
         private void ButtonChartSerieSpline_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Spline;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Spline;
             SetCheckMark(SeriesChartType.Spline);
         }
@@ -268,7 +268,7 @@ namespace AlraVio
         private void ButtonChartSerieSplineArea_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.SplineArea;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.SplineArea;
             SetCheckMark(SeriesChartType.SplineArea);
         }
@@ -276,7 +276,7 @@ namespace AlraVio
         private void ButtonChartSerieSplineRange_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.SplineRange;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.SplineRange;
             SetCheckMark(SeriesChartType.SplineRange);
         }
@@ -284,7 +284,7 @@ namespace AlraVio
         private void ButtonChartSerieStackedArea_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.StackedArea;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.StackedArea;
             SetCheckMark(SeriesChartType.StackedArea);
         }
@@ -292,7 +292,7 @@ namespace AlraVio
         private void ButtonChartSerieStackedArea100_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.StackedArea100;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.StackedArea100;
             SetCheckMark(SeriesChartType.StackedArea100);
         }
@@ -300,7 +300,7 @@ namespace AlraVio
         private void ButtonChartSerieStackedBar_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.StackedBar;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.StackedBar;
             SetCheckMark(SeriesChartType.StackedBar);
         }
@@ -308,7 +308,7 @@ namespace AlraVio
         private void ButtonChartSerieStackedBar100_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.StackedBar100;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.StackedBar100;
             SetCheckMark(SeriesChartType.StackedBar100);
         }
@@ -316,7 +316,7 @@ namespace AlraVio
         private void ButtonChartSerieStackedColumn_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.StackedColumn;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.StackedColumn;
             SetCheckMark(SeriesChartType.StackedColumn);
         }
@@ -324,7 +324,7 @@ namespace AlraVio
         private void ButtonChartSerieStackedColumn100_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.StackedColumn100;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.StackedColumn100;
             SetCheckMark(SeriesChartType.StackedColumn100);
         }
@@ -332,7 +332,7 @@ namespace AlraVio
         private void ButtonChartSerieStepLine_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.StepLine;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.StepLine;
             SetCheckMark(SeriesChartType.StepLine);
         }
@@ -340,7 +340,7 @@ namespace AlraVio
         private void ButtonChartSerieStock_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.Stock;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.Stock;
             SetCheckMark(SeriesChartType.Stock);
         }
@@ -348,7 +348,7 @@ namespace AlraVio
         private void ButtonChartSerieThreeLineBreak_Click(object sender, RoutedEventArgs e)
         {
             chartBox.seriesType = SeriesChartType.ThreeLineBreak;
-            DisplayTools.PlotChartBox(chartBox);
+            new Display().PlotChartBox(chartBox);
             Global.lastChartType = SeriesChartType.ThreeLineBreak;
             SetCheckMark(SeriesChartType.ThreeLineBreak);
         }

@@ -778,7 +778,7 @@ using Microsoft.Win32;
 
 		        if(tk.list != null && tk.list[0].list != null)
 		        {
-		            DisplayTools.RefreshTable((ResultBox)box, tk);
+		            WriteArray((ResultBox)box, tk);
 	                    ((ResultBox)box).formUndock.ShowResult((ResultBox)box);
 		        }
 		        else 
@@ -3019,7 +3019,7 @@ using Microsoft.Win32;
 		    }
 		    evac++;
 	        }
-		result.Dispose();
+		result.FreeBox();
 	        return true;
 	    }
 	    return false;
