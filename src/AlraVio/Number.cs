@@ -1895,7 +1895,7 @@ namespace AlraVio
 			else
 				if ((b.typeFlag & NumTypeFlagSet.Fraction) != 0)
 			{
-				Result.numerator = b.numerator - a.nat * b.denominator;
+				Result.numerator = a.nat * b.denominator - b.numerator;
 				Result.denominator = b.denominator;
 			}
 			else
@@ -1948,8 +1948,8 @@ namespace AlraVio
 				}
 				else
 				{
-					Result.numerator = a.numerator / b.nat;
-					Result.denominator = a.denominator;
+					Result.numerator = a.numerator;
+					Result.denominator = a.denominator * b.nat;
 				}
 			}
 			else

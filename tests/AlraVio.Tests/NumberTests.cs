@@ -16,6 +16,8 @@ namespace AlraVio.Tests
         public void Dispose()
         {
             Mode.mathMode = MathAccuracyMode.Double;
+            Mode.IsFractionEnabled = false;
+            Mode.triMode = TriMode.degrees;
             Error.RestoreError();
         }
 
@@ -80,6 +82,50 @@ namespace AlraVio.Tests
             Assert.Equal(6, r.val);
             Assert.Equal(UnitGroup.Length, r.unit.group);
             Assert.Equal(2, r.unit.exponent);
+        }
+
+        private static Number Fraction(long numerator, long denominator)
+        {
+            Number r = new Number();
+            r.Slash(new Number(numerator), new Number(denominator));
+            return r;
+        }
+
+        [Fact]
+        public void CalculatesWithFractions()
+        {
+            Mode.IsFractionEnabled = true;
+            Number sum = new Number(), difference = new Number(), quotient = new Number();
+            sum.Add(Fraction(1, 3), Fraction(1, 6));
+            difference.Sub(new Number(1), Fraction(1, 4));
+            quotient.Slash(Fraction(1, 3), new Number(2));
+            Assert.Equal(new long[] { 1, 2 }, new[] { sum.numerator, sum.denominator });
+            Assert.Equal(new long[] { 3, 4 }, new[] { difference.numerator, difference.denominator });
+            Assert.Equal(new long[] { 1, 6 }, new[] { quotient.numerator, quotient.denominator });
+        }
+
+        [Fact]
+        public void DivisionByZeroIsEndlessAndStaysSo()
+        {
+            Number r = new Number(), s = new Number();
+            r.Slash(new Number(1), new Number(0));
+            s.Add(r, new Number(1));
+            Assert.NotEqual(NumTypeFlagSet.Nothing, s.typeFlag & NumTypeFlagSet.Endless);
+            Assert.False(Error.IsError());
+        }
+
+        [Fact]
+        public void SineFollowsTheAngleMode()
+        {
+            Number r = new Number();
+            r.Sin(new Number(30));
+            Assert.Equal(0.5, r.val, 12);
+            Mode.triMode = TriMode.radian;
+            r.Sin(new Number(Math.PI / 6));
+            Assert.Equal(0.5, r.val, 12);
+            Mode.triMode = TriMode.gradian;
+            r.Sin(new Number(100));
+            Assert.Equal(1, r.val, 12);
         }
 
         [Fact]
