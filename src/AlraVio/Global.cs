@@ -23,7 +23,7 @@ namespace AlraVio
         public static MainWindow window;
         public static Box boxList;
         public static Messages msg = new Messages();
-        public static ProCalc mathEngine = new ProCalc();
+        public static ProCalc mathEngine = null;        // the engine of the running calculation
         public static bool canRepaint = true;
         public static Color panelBackColor;
 
