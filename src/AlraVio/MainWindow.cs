@@ -16,7 +16,7 @@ namespace AlraVio {
   public sealed partial class MainWindow {
 
     public void CommandFileOpen_Executed(object sender, ExecutedRoutedEventArgs e) {
-      var parameter = e == null ? "WorkSheet" : e.Parameter.ToString();
+      var parameter = e == null || e.Parameter == null ? "WorkSheet" : e.Parameter.ToString();
       CanOpenFile = false;
       RichTextBox rtb = null;
       var openFileDialog = new System.Windows.Forms.OpenFileDialog();

@@ -161,7 +161,7 @@ namespace AlraVio
 
         private void InitCommandOpen()
         {
-            CommandReopen.InputGestures.Add(KeyGestureAltControlO);
+            CommandOpen.InputGestures.Add(KeyGestureAltControlO);
             bindingOpen = new CommandBinding(CommandOpen);
             bindingOpen.Executed += new ExecutedRoutedEventHandler(this.CommandFileOpen_Executed);
             bindingOpen.CanExecute += new CanExecuteRoutedEventHandler(this.CommandFileOpen_CanExecute);
@@ -176,7 +176,7 @@ namespace AlraVio
         private System.Windows.Forms.RichTextBox GetTextBox()
         {
             System.Windows.Forms.RichTextBox edit = Global.actualTextBox;
-            if (edit == null || edit.TextLength == 0)
+            if (edit == null || edit.TextLength != 0)
             {
                 EditBox editBox = NewTextbox();
                 if (editBox != null)

@@ -112,7 +112,7 @@ namespace AlraVio
             }
 
             Title = form.appName;
-            form.fileName = "";
+            fileName = "";
             Global.actualEditBox = null;
             Global.actualMathBox = null;
             Global.actualChartBox = null;
@@ -834,6 +834,7 @@ namespace AlraVio
         }
 
         public static void InitPreferedUnit() {
+            if (Global.calculatorBox == null) return;     // a worksheet after Clear all has no calculator box
             Token to = ListTools.gridList.SearchToken(Global.window.TextBoxPreferUnit.Text);
             if (to != null)
                 Global.calculatorBox.PreferUnit = to.unit.Clone();
@@ -855,6 +856,7 @@ namespace AlraVio
 
         public static void InitResultFormat() {
             FormatString = Global.window.TextBoxResultFormat.Text;
+            if (Global.calculatorBox == null) return;
             Global.calculatorBox.FormatText = FormatString;
         }
         #endregion // TextBoxResultFormat Property

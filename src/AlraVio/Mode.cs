@@ -17,7 +17,11 @@ namespace AlraVio
         public static bool autoCalcActiv = false;           // The calculation was started by autocalc
 
         // Input
-        public static bool InsertMode = true;
+        public static bool InsertMode
+        {
+            get { return Properties.Settings.Default.InsertMode; }
+            set { Properties.Settings.Default.InsertMode = value; }
+        }
         public static MathBoxFrame mathBoxFrame = MathBoxFrame.mfActivated;
 
         // Colours

@@ -199,13 +199,14 @@ namespace AlraVio
         }
 
         // brings the grid back to the size the user gave it, as far as the cells beyond are empty
+        // and the cursor stays where it was
         public void ResetSize()
         {
             int cols = Math.Max(originalCols, Global.minColCount);
             int rows = Math.Max(originalRows, Global.minRowCount);
 
-            while (colCount > cols && ColEmpty(highCol)) CutLastCol();
-            while (rowCount > rows && RowEmpty(highRow)) CutLastRow();
+            while (colCount > cols && highCol > actCol && ColEmpty(highCol)) CutLastCol();
+            while (rowCount > rows && highRow > actRow && RowEmpty(highRow)) CutLastRow();
             actCol = Math.Min(actCol, highCol);
             actRow = Math.Min(actRow, highRow);
             ExecRepaint();
@@ -565,9 +566,19 @@ namespace AlraVio
                 c++;
             }
 
+            // the line runs on over one free column: the router wants both end columns free above
+            // and below, and the scanner ends the denominator at this virtual cell
+            int end = last;
+            if (c > last + 1 || c > highCol || textCell[c, row].baseChar == 0)
+            {
+                end = last + 1;
+                if (end > highCol) AppendCol();
+                c = Math.Max(c, end + 1);
+            }
+
             for (int i = col; i < c || i <= last; i++)
             {
-                if (i <= last)
+                if (i <= end)
                 {
                     CharFlagSet around = 0;
                     if (row > 0) around |= textCell[i, row - 1].flags;
@@ -576,6 +587,7 @@ namespace AlraVio
                     textCell[i, row] = new TChar();
                     textCell[i, row].baseChar = Global.chSlash;
                     textCell[i, row].flags = CharFlagSet.Symbol | CharFlagSet.Slash | (around & (CharFlagSet.Hal | CharFlagSet.cfRem));
+                    if (i == end && end > col) textCell[i, row].flags |= CharFlagSet.cfVirtual;
 
                     if (markGroups && row > 0 && textCell[i, row - 1].baseChar != 0)
                     {
@@ -725,7 +737,7 @@ namespace AlraVio
 
             if (IsKey(Keyboard.slash, key))
             {
-                if (MakeRoomAround() && WriteSlash(actCol, actRow, ref charOut, true)) actRow--;
+                if (MakeRoomAround() && WriteSlash(actCol, actRow, ref charOut, true)) { actRow--; actCol++; }
             }
             else if (IsKey(Keyboard.br1LargeOpen, key)) WriteLarge('\u00E6', '\u00E7', '\u00E8');
             else if (IsKey(Keyboard.br1LargeClose, key)) WriteLarge('\u00F6', '\u00F7', '\u00F8');
@@ -793,6 +805,10 @@ namespace AlraVio
                 case Global.cPageDown:
                     actRow = highRow;
                     break;
+                case 8:     // backspace
+                    if (!mathBox.IsControlKey) BackSpaceKey();
+                    mathBox.mustPaint = true;
+                    return;
                 case Global.cDelete:
                     if (selected)
                     {
@@ -831,29 +847,30 @@ namespace AlraVio
             mathBox.mustPaint = true;
         }
 
+        // Backspace comes as its key code (the virtual keyboard sends no character with it)
+        private void BackSpaceKey()
+        {
+            if (selected)
+            {
+                CrabClipboard.MathDeleteSelection(this);
+                ResetSelection();
+            }
+            else if (actCol > 0 && !TestLock(actCol - 1, actRow))
+            {
+                FastBackSpace();
+                Undo.StorePage();
+            }
+            else Console.Beep();
+        }
+
         public void KeyPressHandle(char c)
         {
             int charOut;
             bool symbol = false;
 
-            if (c == '\b' && !mathBox.IsControlKey)
-            {
-                if (selected)
-                {
-                    CrabClipboard.MathDeleteSelection(this);
-                    ResetSelection();
-                }
-                else if (actCol > 0 && !TestLock(actCol - 1, actRow))
-                {
-                    FastBackSpace();
-                    Undo.StorePage();
-                }
-                else Console.Beep();
-                return;
-            }
-
-            // Ctrl with a letter gives the greek letter, with Shift the capital one
-            if (mathBox.IsControlKey && c >= '\u0001' && c <= '\u001A' && c != '\n')
+            // Ctrl with a letter gives the greek letter, with Shift the capital one; not the '\r' of
+            // a return key (ctrlReturnCrutch), which the number pad sends with Ctrl to calculate
+            if (mathBox.IsControlKey && c >= '\u0001' && c <= '\u001A' && c != '\n' && !Global.ctrlReturnCrutch)
             {
                 c = (char)((mathBox.IsShiftKey ? 'A' : 'a') + c - 1);
                 symbol = true;

@@ -2984,7 +2984,7 @@ using Microsoft.Win32;
 	    // first occupied cell; that cell's column becomes gap.
 	    for(int j = n.row; j < Math.Min((result.textGrid.rowCount + n.row), mb.textGrid.rowCount); j++)
 	    {
-		for(int rc = n.col + 1; rc < Math.Min((result.textGrid.colCount + n.col), mb.textGrid.colCount); rc++)
+		for(int rc = n.col + 1; rc < Math.Min((result.textGrid.colCount + n.col + 1), mb.textGrid.colCount); rc++)
 		{
 		    if(mb.textGrid.textCell[rc, j].long64 != 0 ||mb.textGrid.textCell[rc, j].long64 != 0)
 		    {
