@@ -116,7 +116,12 @@ namespace AlraVio
                             assigned = false;
                         }
                     }
-                    else if (!Put(w, i)) return false;
+                    else
+                    {
+                        // "program name": a term reaches the box's functions as name.function(...)
+                        if (statement == SymbolIdent.siProgram) pb.spaceName = w;
+                        if (!Put(w, i)) return false;
+                    }
                     i = j;
                 }
                 else if ((c >= '0' && c <= '9') || (c == '.' && i + 1 < s.Length && s[i + 1] >= '0' && s[i + 1] <= '9'))
