@@ -183,7 +183,7 @@ namespace AlraVio
         {
             Token t;
             t = AddConst();
-            t.name = "Γ";
+            t.name = "";
             t.name += "\u001B";
             t.name += "p";
             t.Read(BigNumber.PI);

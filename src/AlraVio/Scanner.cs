@@ -845,7 +845,7 @@ namespace AlraVio
                     return;
                 }
 
-                if (!cont) return;
+                if (!cont || (numeratorMode && actRow > slashRow)) return;
 
                 if (((readChar.flags & CharFlagSet.Super) != 0 && !exp) || (exp && (readChar.flags & CharFlagSet.Super) == 0))
                 {
@@ -1731,6 +1731,9 @@ namespace AlraVio
                             tg.rootInfo[col, actRow].calcFlags |= CalcRootFlagSet.csRoot1;
                             tg.rootInfo[col, actRow].drawFlags |= DrawRootFlagSet.dsRoot1;
                         }
+                        PutChar(Scanner.cut);
+                        InitVirtualBracket(out bra, '(');
+                        PutChar(bra);
                     }
                 }
                 else

@@ -269,18 +269,23 @@ namespace AlraVio
             actCol = Math.Min(actCol, highCol);
         }
 
+        // append: a new line, below the denominators and bracket bottoms of the row left
         public void CursorDownKey(bool append)
         {
-            if (actRow < highRow)
+            do
             {
-                actRow++;
-            }
-            else if (append && rowCount < Global.maxRowCount)
-            {
-                AppendRow();
-                actRow++;
-                FitBox();
-            }
+                if (actRow < highRow)
+                {
+                    actRow++;
+                }
+                else if (append && rowCount < Global.maxRowCount)
+                {
+                    AppendRow();
+                    actRow++;
+                    FitBox();
+                }
+                else break;
+            } while (append && !RowEmpty(actRow) && PartOfRow(actRow, actRow - 1));
         }
 
         // back to the first column of the expression left of the cursor
@@ -697,16 +702,30 @@ namespace AlraVio
         // a row above and below the cursor, as fractions, large brackets and integrals take three rows
         private bool MakeRoomAround()
         {
-            if (actRow == 0)
+            if (actRow == 0 || !PartOfRow(actRow - 1, actRow))
             {
                 if (rowCount >= Global.maxRowCount) return false;
                 InsertRow();
                 actRow++;
             }
-            if (actRow == highRow)
+            if (actRow == highRow || !PartOfRow(actRow + 1, actRow))
             {
                 if (rowCount >= Global.maxRowCount) return false;
-                AppendRow();
+                actRow++;
+                InsertRow();
+                actRow--;
+            }
+            return true;
+        }
+
+        // row holds only what belongs to the next row lineRow: the parts above and below its fraction lines
+        // and large brackets
+        private bool PartOfRow(int row, int lineRow)
+        {
+            for (int col = 0; col < colCount; col++)
+            {
+                if (textCell[col, row].baseChar != 0 && !IsSlash(col, lineRow)
+                    && (textCell[col, lineRow].flags & CharFlagSet.cfSuperBracket) == 0) return false;
             }
             return true;
         }
@@ -805,6 +824,11 @@ namespace AlraVio
                 case Global.cPageDown:
                     actRow = highRow;
                     break;
+                case 13:    // Enter: the next row; at a fraction MathBox moves the cursor within it
+                    if (mathBox.IsControlKey || mathBox.IsShiftKey || Global.escMode || AtFraction()) return;
+                    Return();
+                    CursorDownKey(true);
+                    break;
                 case 8:     // backspace
                     if (!mathBox.IsControlKey) BackSpaceKey();
                     mathBox.mustPaint = true;
@@ -845,6 +869,12 @@ namespace AlraVio
                 ResetSelection();
             }
             mathBox.mustPaint = true;
+        }
+
+        private bool AtFraction()
+        {
+            return (actCol > 0 && (textCell[actCol - 1, actRow].flags & CharFlagSet.Numerator) != 0)
+                || (textCell[actCol, actRow].flags & (CharFlagSet.Denominator | CharFlagSet.Slash)) != 0;
         }
 
         // Backspace comes as its key code (the virtual keyboard sends no character with it)
