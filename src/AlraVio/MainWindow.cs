@@ -66,9 +66,8 @@ namespace AlraVio {
             case ".xrcc":
               Global.mainPanel.Hide();
               ExecuteClearAll(true);
-              var readFile = new FileStream(openFileDialog.FileName, FileMode.Open);
-              Store.LoadFile(readFile);
-              readFile.Close();
+              using (var readFile = new FileStream(openFileDialog.FileName, FileMode.Open))
+                Store.LoadFile(readFile);
               fileName = openFileDialog.FileName;
               Title = Path.GetFileNameWithoutExtension(openFileDialog.FileName) + " - " + appName;
               Undo.Reset();
@@ -112,6 +111,7 @@ namespace AlraVio {
           }
         } catch (Exception ex) {
           System.Windows.MessageBox.Show(ex.Message, " Load file error          ");
+          Global.mainPanel.Show();
         }
       }
       CanOpenFile = true;
@@ -149,7 +149,9 @@ namespace AlraVio {
         }
         Global.fileChanged = true;
       } catch (Exception ex) {
+        readFile?.Close();
         Tools.ShowMessage("Load file error", ex.Message);
+        Global.mainPanel.Show();
       }
 } 
     private void InitCommandSave() {

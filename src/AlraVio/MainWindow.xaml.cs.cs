@@ -95,6 +95,7 @@ namespace AlraVio
                 ExecuteClearAll(true);
                 if (AlraVio.Properties.Settings.Default.IsCalculator)
                     OpenCalculatorBox();
+                Undo.Reset();
             }
         }
 

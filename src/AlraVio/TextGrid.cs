@@ -458,7 +458,7 @@ namespace AlraVio
                 for (int i = highCol; i > col; i--)
                 {
                     textCell[i, row] = textCell[i - 1, row];
-                    rootInfo[i, row] = rootInfo[i - 1, row];
+                    rootInfo[i, row] = MoveRoot(rootInfo[i - 1, row], rootInfo[i, row]);
                 }
                 // a root line that runs over both neighbours runs over the new cell too
                 RootInfo ri = new RootInfo();
@@ -467,7 +467,7 @@ namespace AlraVio
                     ri.calcFlags = rootInfo[col - 1, row].calcFlags & rootInfo[col + 1, row].calcFlags;
                     ri.drawFlags = rootInfo[col - 1, row].drawFlags & rootInfo[col + 1, row].drawFlags & ~DrawRootFlagSet.dsRootBase;
                 }
-                rootInfo[col, row] = ri;
+                rootInfo[col, row] = MoveRoot(ri, rootInfo[col, row]);
             }
             else
             {
@@ -650,6 +650,13 @@ namespace AlraVio
             mathBox.Refresh();
         }
 
+        // the root parts move with the characters, the user's unlock stays with the cell
+        private static RootInfo MoveRoot(RootInfo from, RootInfo to)
+        {
+            from.reserveFlags = to.reserveFlags;
+            return from;
+        }
+
         // removes the cell; in insert mode the rest of the row moves left
         private void DeleteCell(int col, int row)
         {
@@ -671,10 +678,10 @@ namespace AlraVio
                 for (int i = col; i < highCol; i++)
                 {
                     textCell[i, row] = textCell[i + 1, row];
-                    rootInfo[i, row] = rootInfo[i + 1, row];
+                    rootInfo[i, row] = MoveRoot(rootInfo[i + 1, row], rootInfo[i, row]);
                 }
                 textCell[highCol, row] = new TChar();
-                rootInfo[highCol, row] = new RootInfo();
+                rootInfo[highCol, row] = MoveRoot(new RootInfo(), rootInfo[highCol, row]);
             }
             else
             {

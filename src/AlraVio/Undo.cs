@@ -26,13 +26,16 @@ namespace AlraVio
             get { return !redoLock; }
         }
 
+        // the page as it is now is the first state: undo goes back no further
         public static void Reset()
         {
-            buffer[0] = new MemoryStream();
-            index = 1;
+            index = 0;
             topIndex = 0;
             botIndex = 0;
             disabled = false;
+            StorePage();
+            undoLock = true;
+            redoLock = true;
         }
 
         private static void IncIndex(bool setLimits)
