@@ -21,6 +21,7 @@ namespace AlraVio
             if (debug == null)
             {
                 debug = new Debug();
+                debug.FormClosed += (sender, e) => debug = null;
                 debug.Show();
             }
         }

@@ -752,6 +752,7 @@ namespace AlraVio
                 Mode.HexInt = true;
                 MenuItemHexAsInteger.IsChecked = true;
             }
+            Settings.Default.HexInteger = Mode.HexInt;
         }
 
         public void SetLabelTransparentCheckMark(bool v)

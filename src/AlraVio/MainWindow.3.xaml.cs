@@ -219,6 +219,7 @@ namespace AlraVio
 
             InitStartPage();
             InitVersionCtrl();
+            Global.ToolbarsVisible = Properties.Settings.Default.ToolbarsVisible;   // the saved choice, now that the edition is known
             startFrame.Close();
             startFrame = null;
 

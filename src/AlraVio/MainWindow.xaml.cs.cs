@@ -526,6 +526,7 @@ namespace AlraVio
         private void RibbonMenuItemResultMode_Click(object sender, RoutedEventArgs e) {
             // ResultMode of ResultBox ( DisplayTools e.g. )
             DisplayTools.displayMode = ((DisplayModeMenuItem)sender).DisplayMode;
+            AlraVio.Properties.Settings.Default.MathDisplayMode = (int)DisplayTools.displayMode;
             if (Global.actualMathBox != null) {
                 Global.actualMathBox.displayMode = DisplayTools.displayMode;
                 ResetFocus();
@@ -541,6 +542,8 @@ namespace AlraVio
         private void RibbonMenuItemDisplayMode_Click(object sender, RoutedEventArgs e) {
             DisplayTools.displayMode = DisplayMode.DateTime;
             DisplayTools.displaySubMode = ((DateTimeMenuItem)sender).DisplaySubMode;
+            AlraVio.Properties.Settings.Default.MathDisplayMode = (int)DisplayTools.displayMode;
+            AlraVio.Properties.Settings.Default.MathDisplaySubMode = (int)DisplayTools.displaySubMode;
             if (Global.actualMathBox != null) {
                 Global.actualMathBox.displayMode = DisplayTools.displayMode;
                 Global.actualMathBox.displaySubMode = DisplayTools.displaySubMode;

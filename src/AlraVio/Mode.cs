@@ -13,7 +13,16 @@ namespace AlraVio
         public static TriMode triMode = TriMode.degrees;
         public static bool IsFractionEnabled = false;
         public static bool HexInt = false;                  // Hex values are read as integers
-        public static AutoCalc autoCalcEnabled = AutoCalc.None;
+        private static AutoCalc _autoCalcEnabled = AutoCalc.None;
+        public static AutoCalc autoCalcEnabled
+        {
+            get { return _autoCalcEnabled; }
+            set
+            {
+                _autoCalcEnabled = value;
+                Global.window.SetAutoCalcCheckmark(value);
+            }
+        }
         public static bool autoCalcActiv = false;           // The calculation was started by autocalc
 
         // Input
