@@ -731,6 +731,7 @@ namespace AlraVio
 				{
 					targetChar.CopyTo(lb.reference, 0);
 					lb.referenceText = Tools.TxToUnicode(lb.reference);
+					lb.infoText = false;
 					// The reference is shown in braces, so a converted name X makes the label text
 					// {X}. Setting Text also triggers the resize shift on the next paint.
 					lb.Text = "{" + lb.referenceText + "}";

@@ -806,7 +806,7 @@ namespace AlraVio
 
         private void CommandNewLabel_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = Global.IsChartBoxSelected || Global.IsTextBoxSelected || Global.IsImageBoxSelected;
+            e.CanExecute = Global.IsChartBoxSelected || Global.IsImageBoxSelected;
         }
 
         private void CommandNewLabel_Executed(object sender, RoutedEventArgs e)

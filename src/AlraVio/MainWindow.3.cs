@@ -600,7 +600,7 @@ namespace AlraVio
 
             System.Windows.Forms.DialogResult dr = pd.ShowDialog();
             defaultPrinterSettings = pd.PrinterSettings;
-            defaultPageSettings = pd.PrinterSettings.DefaultPageSettings;
+            if (defaultPageSettings == null) defaultPageSettings = pd.PrinterSettings.DefaultPageSettings;
 
             if (dr == System.Windows.Forms.DialogResult.OK)
             {

@@ -61,7 +61,7 @@ namespace AlraVio {
             HideStartPage();
           }
 
-          var ext = Path.GetExtension(openFileDialog.SafeFileName);
+          var ext = Path.GetExtension(openFileDialog.SafeFileName).ToLowerInvariant();
           switch (ext) {
             case ".xrcc":
               Global.mainPanel.Hide();

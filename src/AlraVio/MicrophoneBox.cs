@@ -218,7 +218,7 @@ namespace AlraVio
 
         private void menuItemClose_Click(object sender, System.EventArgs e)
         {
-            microBox.Dispose();
+            microBox.FreeBox();
         }
 
         /// <summary>
@@ -334,8 +334,8 @@ namespace AlraVio
 
         void buttonClose_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            // Disposing the box also closes the speech engines through MicrophoneBox_Disposed.
-            microBox.Dispose();
+            // Freeing the box disposes it, which also closes the speech engines through MicrophoneBox_Disposed.
+            microBox.FreeBox();
         }
 
         /// <summary>

@@ -14,11 +14,13 @@ namespace AlraVio
         private static int printPage = 0;
 
         /// <summary>
-        /// Prints the worksheet as it is on the screen; a box goes on the page where its top edge lies.
+        /// Prints the worksheet as it is on the screen, on the page settings chosen in Page setup;
+        /// a box goes on the page where its top edge lies.
         /// </summary>
         public static void InitWorkSheetDocument(ref PrintDocument pDoc)
         {
             pDoc.DocumentName = Global.window.Title;
+            if (Global.window.defaultPageSettings != null) pDoc.DefaultPageSettings = Global.window.defaultPageSettings;
             pDoc.BeginPrint += new PrintEventHandler(WorkSheet_BeginPrint);
             pDoc.PrintPage += new PrintPageEventHandler(WorkSheet_PrintPage);
         }

@@ -38,13 +38,14 @@ using Microsoft.Win32;
 	private void CheckXValues(ChartBox cb, ref double mini, ref double maxi)
 	{
 	    // A range that is empty or reversed (mini >= maxi) is reported as an error at the x-axis
-	    // token's position; the caller then continues with mini set to 0 and maxi set to mini -
-	    // maxi.
+	    // token's position, where the chart has an x axis; the caller then continues with mini set
+	    // to 0 and maxi set to mini - maxi.
 	    if(mini >= maxi)
 	    {
 	        maxi = mini - maxi;
 	        mini = 0;
-		Error.SetErrorMsg(EN.e517, cb.xAxisToken.col, cb.xAxisToken.row, cb.xAxisToken.box);
+		if(cb.xAxisToken != null)
+		    Error.SetErrorMsg(EN.e517, cb.xAxisToken.col, cb.xAxisToken.row, cb.xAxisToken.box);
 	    }
 	}
 	//------------------------------------------------------------
