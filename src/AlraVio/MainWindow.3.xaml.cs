@@ -412,6 +412,7 @@ namespace AlraVio
             UpdateLayout();
             OpenCalculatorBox();
             Global.calculatorBox.Show();
+            Undo.Reset();
             SetMaxScrollValues();
             ShowStartPage();
         }
