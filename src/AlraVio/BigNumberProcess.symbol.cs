@@ -173,8 +173,12 @@ namespace AlraVio
 
         public static decimal InfinityToDecimal(Number n)
         {
-            decimal ret = (decimal)n.big;
-            ret *= (decimal)Math.Pow(10, n.exponent);
+            BigInteger m = n.big;
+            int ex = n.exponent;
+            while (BigInteger.Abs(m) > new BigInteger(decimal.MaxValue)) { m /= 10; ex++; }
+            decimal ret = (decimal)m;
+            for (; ex < 0; ex++) ret /= 10;
+            ret *= (decimal)Math.Pow(10, ex);
             return ret;
         }
 
@@ -288,7 +292,7 @@ namespace AlraVio
                 bool sign = false;
                 if (b.nat < 0) sign = true;
                 v.big = BigInteger.Pow(a.big, Math.Abs((int)b.nat));
-                v.exponent = a.exponent * (int)b.nat;
+                v.exponent = a.exponent * Math.Abs((int)b.nat);
                 if (sign)
                 {
                     BigNumber.BigSlash(v, new Number(1d), new Number(v));
@@ -296,7 +300,7 @@ namespace AlraVio
             }
             else
             {
-                double az = BigInteger.Log10(a.big) * b.val;
+                double az = (BigInteger.Log10(a.big) + a.exponent) * b.val;
                 v.val = Math.Pow(10, az);
             }
         }
@@ -379,17 +383,17 @@ namespace AlraVio
         public static void BigFloor(Number v, Number a)
         {
             v.big = BigTrunc(a.big, a.exponent);
-            if (v.big.Sign < 0) v.big--;
+            if (a.big.Sign < 0 && BigTrunc(v.big, -a.exponent) != a.big) v.big--;
         }
         public static void BigCeil(Number v, Number a)
         {
             v.big = BigTrunc(a.big, a.exponent);
-            if (v.big.Sign > 0) v.big++;
+            if (a.big.Sign > 0 && BigTrunc(v.big, -a.exponent) != a.big) v.big++;
         }
         public static void BigExp(Number v, Number a)
         {
             v.big = BigInteger.Pow(e.big, (int)a.nat);
-            v.exponent -= (int)(50 * a.nat);
+            v.exponent = e.exponent * (int)a.nat;
 
             // 無理やりな切り捨て
             bool overf;
@@ -399,7 +403,7 @@ namespace AlraVio
             if (bdig > maxDigits)
             {
                 string bs = BigRound(big, maxDigits, out overf);
-                int ex = v.exponent + (bdig - maxDigits);
+                int ex = v.exponent + (bdig - bs.Length);
                 if (overf) ex++;
 
                 v.big = BigInteger.Parse(bs);
@@ -476,10 +480,11 @@ namespace AlraVio
             if (a.exponent < 0)
             {
                 BigInteger big = a.big;
-                string str = big.ToString();
+                string str = BigInteger.Abs(big).ToString().PadLeft(1 - a.exponent, '0');
 
                 string bs = BigRound(str, (str.Length + a.exponent));
                 v.big = BigInteger.Parse(bs);
+                if (big.Sign < 0) v.big = -v.big;
             }
             else if (a.exponent == 0)
             {
@@ -488,7 +493,8 @@ namespace AlraVio
             }
             else
             {
-                v.big = new BigInteger();
+                v.big = BigTrunc(a.big, a.exponent);
+                v.exponent = 0;
             }
         }
 
