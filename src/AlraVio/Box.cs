@@ -273,6 +273,8 @@ namespace AlraVio
                 Global.mainPanel.Focus();
             }
             this.FreeChilds();
+            if (graph != null)
+                graph.Dispose();
             base.Dispose();            
         }
 
@@ -326,14 +328,20 @@ namespace AlraVio
         public void DisableDrawItem(String name)
         {
             DrawList drawl1 = drawList;
-            for (DrawList drawl2 = drawList.next; drawl2 != null; drawl2 = drawl2.next)
+            DrawList drawl2 = drawList.next;
+            while (drawl2 != null)
             {
+                DrawList drawl3 = drawl2.next;
                 if (drawl2.name == name)
                 {
-                    drawl1.next = drawl2.next;
+                    drawl1.next = drawl3;
                     drawl2.next = null;
                 }
-                drawl1 = drawl2;
+                else
+                {
+                    drawl1 = drawl2;
+                }
+                drawl2 = drawl3;
             }
         }
 
@@ -592,25 +600,25 @@ namespace AlraVio
                                 case BoxCursor.bcSizeNW:
                                     diffX = oldPosition.X - newPosition.X;
                                     diffY = oldPosition.Y - newPosition.Y;
-                                    this.top = this.top - diffY;
-                                    this.left = this.left - diffX;
-                                    w = this.width + diffX;
-                                    h = this.height + diffY;
-                                    this.width = Math.Max(w, mw);
-                                    this.height = Math.Max(h, mh);
+                                    w = Math.Max(this.width + diffX, mw);
+                                    h = Math.Max(this.height + diffY, mh);
                                     if (this.maxWidth > 0)
                                     {
-                                        this.width = Math.Min(this.maxWidth, this.width);
+                                        w = Math.Min(this.maxWidth, w);
                                     }
+                                    this.top = this.top - (h - this.height);
+                                    this.left = this.left - (w - this.width);
+                                    this.width = w;
+                                    this.height = h;
                                     break;
                                 case BoxCursor.bcSizeNO:
                                     diffX = oldPosition.X - newPosition.X;
                                     diffY = oldPosition.Y - newPosition.Y;
-                                    this.top = this.top - diffY;
                                     w = this.width - diffX;
-                                    h = this.height + diffY;
+                                    h = Math.Max(this.height + diffY, mh);
+                                    this.top = this.top - (h - this.height);
                                     this.width = Math.Max(w, mw);
-                                    this.height = Math.Max(h, mh);
+                                    this.height = h;
                                     if (this.maxWidth > 0)
                                     {
                                         this.width = Math.Min(this.maxWidth, this.width);
@@ -619,15 +627,15 @@ namespace AlraVio
                                 case BoxCursor.bcSizeSW:
                                     diffX = oldPosition.X - newPosition.X;
                                     diffY = oldPosition.Y - newPosition.Y;
-                                    this.left = this.left - diffX;
                                     h = this.height - diffY;
-                                    w = this.width + diffX;
-                                    this.width = Math.Max(w, mw);
-                                    this.height = Math.Max(h, mh);
+                                    w = Math.Max(this.width + diffX, mw);
                                     if (this.maxWidth > 0)
                                     {
-                                        this.width = Math.Min(this.maxWidth, this.width);
+                                        w = Math.Min(this.maxWidth, w);
                                     }
+                                    this.left = this.left - (w - this.width);
+                                    this.width = w;
+                                    this.height = Math.Max(h, mh);
                                     break;
                             }
 
@@ -825,6 +833,9 @@ namespace AlraVio
             this.Parent.Controls.Remove(this);
             Global.mainPanel.Controls.Add(this);
             this.BringToFront();
+            this.left = this.left + boxMathbox.left;
+            this.top = this.top + boxMathbox.top;
+            oldPosition.Offset(boxMathbox.left, boxMathbox.top);
         }
 
         protected virtual void ResizeMathGrid()
@@ -854,6 +865,7 @@ namespace AlraVio
             {
                 if (b.boxType == BoxType.Math)
                 {
+                    b.region.Dispose();
                     b.region = new Region(b.rectangle);
                     if (b.region.IsVisible(x, y))
                         return (MathBox)b;
@@ -951,6 +963,7 @@ namespace AlraVio
                     wLines.X = 0;
                     pe.Graphics.DrawRectangle(pen, wLines);
                 }
+                pen.Dispose();
             }
 
             if (this.solidBorder == BorderType.Custom)
@@ -979,7 +992,8 @@ namespace AlraVio
             if (Global.BoxToolbarsEnabled && !this.IsToolBoxVisible && this.HasFocus)
             {
                 int x = 32;
-                pe.Graphics.FillRectangle(new SolidBrush(Mode.FocusFrameColor), x, 0, showMargin, sizeMargin);
+                using (SolidBrush brush = new SolidBrush(Mode.FocusFrameColor))
+                    pe.Graphics.FillRectangle(brush, x, 0, showMargin, sizeMargin);
             }
         }
 
@@ -988,6 +1002,7 @@ namespace AlraVio
             Pen pen = new Pen(Mode.SystemFrameColor);
             Rectangle rc = new Rectangle(6, 6, Width - 12, Height - 12);
             pe.Graphics.DrawRectangle(pen, rc);
+            pen.Dispose();
         }
     }
 }
