@@ -825,13 +825,35 @@ namespace AlraVio
         {
             try
             {
-                for (int i = 0; i < Math.Min(chart.Series.Count, seriesName.Length); i++)
+                int n = Math.Min(chart.Series.Count, seriesName.Length);
+                string[] oldNames = chart.Series.Select(s => s.Name).ToArray();
+                // zuerst eindeutige Zwischennamen vergeben, damit Vertauschungen keine Namenskonflikte erzeugen
+                for (int i = 0; i < n; i++)
                 {
-                    chart.Series[i].Name = seriesName[i];
+                    chart.Series[i].Name = Guid.NewGuid().ToString();
+                }
+                for (int i = 0; i < n; i++)
+                {
+                    try
+                    {
+                        chart.Series[i].Name = seriesName[i];
+                    }
+                    catch (Exception ex)
+                    {
+                        MainWindow.statusText = ex.Message;
+                        try
+                        {
+                            chart.Series[i].Name = oldNames[i];
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MainWindow.statusText = ex.Message;
             }
         }
 
