@@ -45,6 +45,7 @@ namespace AlraVio
                 e.Graphics.DrawString(s, this.Font, b, e.Bounds.Left + 2, e.Bounds.Top);
                 e.Graphics.DrawString(DebugTools.NumToString(n), this.Font, b, vTab, e.Bounds.Top);
             }
+            b.Dispose();
         }
 
 
