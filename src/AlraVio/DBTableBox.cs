@@ -269,7 +269,7 @@ namespace AlraVio
 
         for (int iRow = iCol1; iRow <= excelRange.Rows.Count; iRow++)
         {
-          string strRowData = "";
+          List<string> rowValues = new List<string>();
           for (int iCol = 1; iCol <= excelRange.Columns.Count; iCol++)
           {
             try
@@ -284,7 +284,7 @@ namespace AlraVio
               {
                 strCellData = (excelRange.Cells[iRow, iCol] as Microsoft.Office.Interop.Excel.Range).Value2.ToString();
               }
-              strRowData += strCellData + "|";
+              rowValues.Add(strCellData);
 
 
             }
@@ -292,11 +292,10 @@ namespace AlraVio
             catch (Exception)
             {
               douCellData = (double)(excelRange.Cells[iRow, iCol] as Microsoft.Office.Interop.Excel.Range).Value2;
-              strRowData += douCellData.ToString() + "|";
+              rowValues.Add(douCellData.ToString());
             }
           }
-          strRowData = strRowData.Remove(strRowData.Length - 1, 1);
-          table.Rows.Add(strRowData.Split('|'));
+          table.Rows.Add(rowValues.ToArray());
         }
 
         view.ItemsSource = table.DefaultView;
@@ -339,6 +338,7 @@ namespace AlraVio
         view.BorderThickness = new System.Windows.Thickness(0);
         view.IsReadOnly = true;
         view.ItemsSource = table.DefaultView;
+        return true;
       }
       catch (Exception ex)
       {
