@@ -35,6 +35,10 @@ namespace AlraVio
 
     public void Dispose()
     {
+      menu.Dispose();
+      menuItemChartReference.Dispose();
+      menuItemChartXReference.Dispose();
+      menuItemSeperator1.Dispose();
     }
 
     public void Show(Control control, System.Drawing.Point location)
