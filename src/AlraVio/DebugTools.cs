@@ -30,7 +30,7 @@ namespace AlraVio
         {
             if (debug != null)
             {
-                debug.Hide();
+                debug.Close();
                 debug = null;
             }
         }
