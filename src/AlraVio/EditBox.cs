@@ -126,6 +126,10 @@ namespace AlraVio
             {
                 Global.actualEditBox = null;
             }
+            if (popupMenu != null)
+            {
+                popupMenu.Dispose();
+            }
         }
         
         public void Free()
