@@ -75,9 +75,11 @@ namespace AlraVio
             }
             fd.Color = this.editBox.edit.SelectionColor;
 
-            fd.ShowDialog();
-            this.editBox.edit.SelectionFont = (System.Drawing.Font)fd.Font.Clone();
-            this.editBox.edit.SelectionColor = fd.Color;
+            if (fd.ShowDialog() == DialogResult.OK)
+            {
+                this.editBox.edit.SelectionFont = (System.Drawing.Font)fd.Font.Clone();
+                this.editBox.edit.SelectionColor = fd.Color;
+            }
 
             if (this.editBox.edit.CanFocus)
                 this.editBox.edit.Focus();
