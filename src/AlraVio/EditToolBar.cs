@@ -317,7 +317,7 @@ namespace AlraVio
         public void ChangeSubSuperScript(bool super)
         {
             int pos = 0;
-            pos = (int)(this._editBox.edit.SelectionFont.Size / 2);
+            pos = (int)((this._editBox.edit.SelectionFont ?? this._editBox.edit.Font).Size / 2);
 
             if (!super)
             {
