@@ -345,8 +345,8 @@ namespace AlraVio
                     dr.Height = -PrintTools.SelectionRect.Height;
                 }
 
-                Pen pen = new Pen(Color.Red, 2.0f);
-                e.Graphics.DrawRectangle(pen, dr);
+                using (Pen pen = new Pen(Color.Red, 2.0f))
+                    e.Graphics.DrawRectangle(pen, dr);
             }
             else if (IsDrawLineMode)
             {
@@ -406,12 +406,13 @@ namespace AlraVio
         }
 
         /// <summary>
-        /// The popup menu is released on every call, whatever disposing is; designer components
-        /// only when disposing is true.
+        /// The popup menu, when it exists, and designer components are released only when
+        /// disposing is true.
         /// </summary>
         protected override void Dispose (bool disposing)
         {
-            popupMenu.Dispose();
+            if (disposing && popupMenu != null)
+                popupMenu.Dispose();
             if (disposing && components != null)
             {
                 components.Dispose();
