@@ -25,7 +25,7 @@ namespace AlraVio
       {
       }
 
-    public FormUndock(int X, int Y)
+    public FormUndock(int X, int Y) : this()
       {
       Left = X;
       Top = Y;
