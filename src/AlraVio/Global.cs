@@ -696,6 +696,8 @@ namespace AlraVio
                 _ansiFontName = value;
                 Properties.Settings.Default.AnsiFontName = value;
                 ansiFont = new Font(_ansiFontName, mathFontSize);
+                actualRowHeight = (int)(ansiFont.Height / 1.0);
+                actualColWidth = (int)(ansiFont.Height / 1.8f);
             }
         }
 
@@ -705,7 +707,7 @@ namespace AlraVio
         public static string freeColButton_Caption;
         private static int _freeCols = 4;
         public static int freeCols { get { return _freeCols; } }
-        public static void SetFreeCols(int n, bool display) { if (display) freeColButton_Caption = n.ToString(); }
+        public static void SetFreeCols(int n, bool display) { _freeCols = n; if (display) freeColButton_Caption = n.ToString(); }
 
         public static int aRowHeight { get { return actualRowHeight; } }
         public static int aColWidth { get { return actualColWidth; } }
