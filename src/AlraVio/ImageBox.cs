@@ -28,6 +28,8 @@ namespace AlraVio
 
         private bool resizeBussy = false;
 
+        private Bitmap resizedBitmap = null;
+
         public ImageBox(Image image) : this(image, Global.mainPanel) { }
 
         public ImageBox(Image image, Panel parent)
@@ -269,6 +271,11 @@ namespace AlraVio
                          new Rectangle(0, 0, (int)originalWidth, (int)originalHeight), GraphicsUnit.Pixel);
             gr.Dispose();
             picture.Image = recize;
+            if (resizedBitmap != null)
+            {
+                resizedBitmap.Dispose();
+            }
+            resizedBitmap = recize;
             IsOriginalSize = picture.Width == originalWidth && picture.Height == originalHeight;
 
             if (toolBar != null)
