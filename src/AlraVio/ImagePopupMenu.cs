@@ -46,14 +46,14 @@ namespace AlraVio {
             menu.MenuItems.Add(menuItemClose);
         }
         /// <summary>
-        /// The flag handlers only ever set their flag to true; nothing in this menu clears it.
+        /// The flag handlers toggle their flag each time the item is clicked.
         /// </summary>
         private void menuItemMaintainRatio_Click(object sender, EventArgs e) {
-            imageBox.IsMaintainRatio = true;
+            imageBox.IsMaintainRatio = !imageBox.IsMaintainRatio;
         }
 
         private void menuItemOriginalSize_Click(object sender, EventArgs e) {
-            imageBox.IsOriginalSize = true;
+            imageBox.IsOriginalSize = !imageBox.IsOriginalSize;
         }
 
         private void menuItemSendToBack_Click(object sender, EventArgs e) {
