@@ -134,14 +134,13 @@ namespace AlraVio
         }
 
         /// <summary>
-        /// Clicking either check box sets its ImageBox flag to true; these handlers never write
-        /// false.
+        /// Clicking either check box sets its ImageBox flag to the check box's new checked state.
         /// </summary>
         private void buttonSize_Click(object sender, System.Windows.RoutedEventArgs e) {
-            imageBox.IsOriginalSize = true;
+            imageBox.IsOriginalSize = buttonSize.IsChecked == true;
         }
         private void buttonRatio_Click(object sender, System.Windows.RoutedEventArgs e) {
-            imageBox.IsMaintainRatio  = true;
+            imageBox.IsMaintainRatio  = buttonRatio.IsChecked == true;
         }
         private void buttonClose_Click(object sender, RoutedEventArgs e) {
             imageBox.Free();
