@@ -397,9 +397,9 @@ namespace AlraVio {
             br2LargeClose.shift = false;
             br2LargeClose.control = true;
 
-            br3LargeOpen.ch = System.Convert.ToByte('(');
+            br3LargeOpen.ch = System.Convert.ToByte('[');
             br3LargeOpen.keyCode  = pobBr2LOpen;
-            br3LargeOpen.shift    = false;
+            br3LargeOpen.shift    = true;
             br3LargeOpen.control  = true;
 
             br3LargeClose.ch = System.Convert.ToByte(']');
