@@ -332,6 +332,8 @@ namespace AlraVio
 			// Takes the inner label off the parent it was added to, then closes the shared
 			// settings window and clears its slot.
 			if (_parent != null) _parent.Controls.Remove(label);
+			label.Dispose();
+			popupMenu.Dispose();
 			if (window != null)
 			{
 				window.Close();
@@ -612,6 +614,7 @@ namespace AlraVio
 			graphics.RotateTransform(RotateAngle);
 			// Drawing text using graphic object
 			graphics.DrawString(NewText, Font, transBrush, 0, 0);
+			transBrush.Dispose();
 			// Sets the world transform of graphic to the unit matrix
 			graphics.Transform = new Matrix();
 
@@ -635,6 +638,7 @@ namespace AlraVio
 				// rectangle, before the text is drawn offset by rec's position.
 				SolidBrush brush = new SolidBrush(BackColor);
 				graph.FillRectangle(brush, rec);
+				brush.Dispose();
 			}
 			// Draw text
 			ExecPaint(graph, rec);
@@ -916,6 +920,8 @@ namespace AlraVio
 		/// </summary>
 		public void Dispose()
 		{
+			menuItemReference.Dispose();
+			menuItemSeperator0.Dispose();
 			menuItemTransparent.Dispose();
 			menuItemFontSettings.Dispose();
 			menuItemFontColor.Dispose();
@@ -928,6 +934,7 @@ namespace AlraVio
 			menuItemRotate90.Dispose();
 			menuItemSeperator1.Dispose();
 			menuItemDelete.Dispose();
+			menu.Dispose();
 		}
 
 		private void MenuItemReference_Click(Object sender, EventArgs e)
