@@ -163,7 +163,8 @@ namespace AlraVio
                 if ((n.options & NumberOptionsFlagSet.nfListHead) != 0)
                 {
                     i = idx + 1;
-                    while (i < listBox.Items.Count && (((Number)listBox.Items[i]).options & NumberOptionsFlagSet.nfListItem) != 0)
+                    while (i < listBox.Items.Count && (((Number)listBox.Items[i]).options & NumberOptionsFlagSet.nfListItem) != 0
+                        && ((n.options & NumberOptionsFlagSet.nfTrace) != 0 || ((Number)listBox.Items[i]).watch > n.watch))
                     {
                         listBox.Items.RemoveAt(i);
                     }
@@ -220,6 +221,7 @@ namespace AlraVio
                 n.options = n.options & ~NumberOptionsFlagSet.nfListItem;
             }
             listBox.Items.Clear();
+            highRow = -1;
         }
 
     }
