@@ -214,6 +214,7 @@ namespace AlraVio
                 catch (Exception)
                 {
                     SetToolTipRegion("English");
+                    return;
                 }
             }
 
@@ -252,7 +253,7 @@ namespace AlraVio
                     {
                         try
                         {
-                            int l = files[i].IndexOf('.');
+                            int l = files[i].LastIndexOf('.');
                             s = files[i].Substring(0, l);
                             s = s.Substring(XmlToolTips.ToolTipPath.Length);
 
@@ -300,8 +301,10 @@ namespace AlraVio
                 }
 
                 XmlToolTips.ReadToolTips(s);
+                _toolTipRegion = s;
                 Settings.Default.ToolTipRegion = s;
                 RefreshTooltipBinding();
+                SetToolTipCheckMark(s);
             }
             catch (Exception excpt)
             {
