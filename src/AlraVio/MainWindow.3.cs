@@ -176,9 +176,11 @@ namespace AlraVio
 
                 try
                 {
-                    FileStream fs = new FileStream(FileName, FileMode.Create);
-                    Store.SaveFile(fs);
-                    fs.Close();
+                    using (FileStream fs = new FileStream(FileName, FileMode.Create))
+                    {
+                        Store.SaveFile(fs);
+                        fs.Close();
+                    }
                 }
                 catch (Exception ex)
                 {
