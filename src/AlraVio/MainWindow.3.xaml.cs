@@ -128,11 +128,12 @@ namespace AlraVio
             if((int)Global.versionCtrl < int.MaxValue) {
                 try {
                     string versionUrl = "http://www.vendor.example/download/version.calc";
-                    System.Net.WebClient client = new System.Net.WebClient();
+                    using(System.Net.WebClient client = new System.Net.WebClient()) {
                     client.Headers.Add("User-Agent", Global.userAgent);
                     string serverVersion = client.DownloadString(versionUrl);
                     if(Global.version.CompareTo(Version.Parse(serverVersion)) < 0) {
                         ShowUpdateMessage(serverVersion);
+                    }
                     }
                 } catch(Exception) { }
             }
@@ -345,11 +346,12 @@ namespace AlraVio
                 }
 
                 // Settings kopieren
-                FileStream dataFile = new FileStream(startPath + "\\Tools\\Settings\\user.config", FileMode.Open);
-                FileStream settingsFile = new FileStream(userPath, FileMode.Create);
+                using(FileStream dataFile = new FileStream(startPath + "\\Tools\\Settings\\user.config", FileMode.Open))
+                using(FileStream settingsFile = new FileStream(userPath, FileMode.Create)) {
                 dataFile.CopyTo(settingsFile);
                 dataFile.Close();
                 settingsFile.Close();
+                }
             } catch(Exception) {
             }
         }
@@ -358,17 +360,19 @@ namespace AlraVio
         private void SettingsToToolData() {
             try {
                 // Settings kopieren
-                FileStream settingsFile = new FileStream(userPath, FileMode.Open); 
+                using(FileStream settingsFile = new FileStream(userPath, FileMode.Open)) {
                 if(!Directory.Exists(startPath + "\\Tools")) {
                     Directory.CreateDirectory(startPath + "\\Tools");
                 }
                 if(!Directory.Exists(startPath + "\\Tools" + "\\Settings")) {
                     Directory.CreateDirectory(startPath + "\\Tools" + "\\Settings");
                 }
-                FileStream dataFile = new FileStream(startPath + "\\Tools\\Settings\\user.config", FileMode.Create);
+                using(FileStream dataFile = new FileStream(startPath + "\\Tools\\Settings\\user.config", FileMode.Create)) {
                 settingsFile.CopyTo(dataFile);
                 dataFile.Close();
+                }
                 settingsFile.Close();
+                }
 
                 // Lösche die Ordner im AppData-Roaming
                 File.Delete(userPath);
