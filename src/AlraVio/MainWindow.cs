@@ -77,6 +77,7 @@ namespace AlraVio {
             case ".rtf":
             case ".txt":
               rtb = GetTextBox();
+              if (rtb == null) break;
               rtb.Clear();
               if (ext == ".rtf") {
                 rtb.LoadFile(openFileDialog.FileName, RichTextBoxStreamType.RichText);
@@ -104,6 +105,7 @@ namespace AlraVio {
               break;
             default:
               rtb = GetTextBox();
+              if (rtb == null) break;
               rtb.Clear();
               Global.actualTextBox.LoadFile(openFileDialog.FileName, RichTextBoxStreamType.PlainText);
               Global.actualEditBox.fileName = openFileDialog.FileName;

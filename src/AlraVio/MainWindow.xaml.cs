@@ -84,9 +84,15 @@ namespace AlraVio
         public void SaveBackup(string fileName)
         {
             Stream backupFile = new FileStream(fileName, FileMode.Create); // do not use "using" for the file 
-            backup.Position = 0;
-            backup.CopyTo(backupFile);
-            backupFile.Dispose();
+            try
+            {
+                backup.Position = 0;
+                backup.CopyTo(backupFile);
+            }
+            finally
+            {
+                backupFile.Dispose();
+            }
         }
 
         private StartButtonHandler StartButtonHnd;
@@ -186,7 +192,7 @@ namespace AlraVio
                 }
                 Global.fileChanged = true;
             }
-            edit.BringToFront();
+            if (edit != null) { edit.BringToFront(); }
             return edit;
         }
 
