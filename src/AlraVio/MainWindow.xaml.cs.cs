@@ -259,7 +259,10 @@ namespace AlraVio
 
             ResetFocus();
             Global.mathAnsiFontName = fName;
+            System.Drawing.Font oldAnsiFont = Global.ansiFont;
             Global.ansiFont = new System.Drawing.Font(fName, Global.mathFontSize);
+            if (oldAnsiFont != null)
+                oldAnsiFont.Dispose();
             if (mb != null) {
                 mb._fontName = fName;
                 mb.mbFont = new System.Drawing.Font(fName, mb.fontSize);
