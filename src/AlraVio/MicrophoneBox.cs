@@ -410,9 +410,11 @@ namespace AlraVio
                 }
             }
 
-            // The parameterless constructor uses the system's default recognizer.
-            rec1 = new System.Speech.Recognition.SpeechRecognitionEngine();
-            rec2 = new System.Speech.Recognition.SpeechRecognitionEngine();
+            Close();
+
+            // Uses the English recognizer found above, or the system's default recognizer when none is installed.
+            rec1 = ri != null ? new System.Speech.Recognition.SpeechRecognitionEngine(ri) : new System.Speech.Recognition.SpeechRecognitionEngine();
+            rec2 = ri != null ? new System.Speech.Recognition.SpeechRecognitionEngine(ri) : new System.Speech.Recognition.SpeechRecognitionEngine();
 
             rec1.SpeechRecognized += Rec_SpeechRecognized;
             rec1.SpeechDetected += Rec_SpeechDetected;
@@ -460,28 +462,48 @@ namespace AlraVio
         {
             if (sender == rec1)
             {
-                rec1.RecognizeAsyncStop();
-                rec2.RecognizeAsync(System.Speech.Recognition.RecognizeMode.Multiple);
+                try
+                {
+                    rec2.RecognizeAsync(System.Speech.Recognition.RecognizeMode.Multiple);
+                    rec1.RecognizeAsyncStop();
+                }
+                catch (System.InvalidOperationException)
+                {
+                }
             }
             else 
                 if (sender == rec2) 
             {
-                rec2.RecognizeAsyncStop();
-                rec1.RecognizeAsync(System.Speech.Recognition.RecognizeMode.Multiple);
+                try
+                {
+                    rec1.RecognizeAsync(System.Speech.Recognition.RecognizeMode.Multiple);
+                    rec2.RecognizeAsyncStop();
+                }
+                catch (System.InvalidOperationException)
+                {
+                }
             }
         }
 
         /// <summary>
         /// Called from MicrophoneBox_Disposed. It cancels any recognition in progress without
-        /// waiting for a result, then disposes both engines. InitMicrophone must have run first,
-        /// because rec1 and rec2 are created only there.
+        /// waiting for a result, then disposes both engines. An engine that is not there is
+        /// skipped.
         /// </summary>
         public static void Close()
         {
-            rec1.RecognizeAsyncCancel();
-            rec1.Dispose();
-            rec2.RecognizeAsyncCancel();
-            rec2.Dispose();
+            if (rec1 != null)
+            {
+                rec1.RecognizeAsyncCancel();
+                rec1.Dispose();
+                rec1 = null;
+            }
+            if (rec2 != null)
+            {
+                rec2.RecognizeAsyncCancel();
+                rec2.Dispose();
+                rec2 = null;
+            }
         }
 
         /// <summary>
@@ -601,6 +623,7 @@ namespace AlraVio
                         }
                         catch (System.Exception)
                         {
+                            System.Console.Beep();
                         }
                         break;
                     case "clear" :
