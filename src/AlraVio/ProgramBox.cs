@@ -441,6 +441,9 @@ namespace AlraVio
 			ed.Seperators.Add('}');
 			ed.Seperators.Add('^');
 			ed.Seperators.Add('=');
+			ed.Seperators.Add('\t');
+			ed.Seperators.Add('>');
+			ed.Seperators.Add(';');
 
 			ed.FilterAutoComplete = false;
 
@@ -678,9 +681,11 @@ namespace AlraVio
 				{
 					// FileMode.Create makes a new file or truncates an existing one, so the file
 					// ends up holding exactly the current script.
-					FileStream file = new FileStream(filePath, FileMode.Create);
-					ed.SaveFile(file, RichTextBoxStreamType.PlainText);
-					file.Close();
+					using (FileStream file = new FileStream(filePath, FileMode.Create))
+					{
+						ed.SaveFile(file, RichTextBoxStreamType.PlainText);
+						file.Close();
+					}
 				}
 				else
 				{
@@ -727,9 +732,11 @@ namespace AlraVio
 
 					// filePath is already updated at this point, so if the write fails, later Save
 					// calls still target the newly chosen name.
-					FileStream file = new FileStream(filePath, FileMode.Create);
-					ed.SaveFile(file, RichTextBoxStreamType.PlainText);
-					file.Close();
+					using (FileStream file = new FileStream(filePath, FileMode.Create))
+					{
+						ed.SaveFile(file, RichTextBoxStreamType.PlainText);
+						file.Close();
+					}
 				}
 			}
 			catch (Exception Ex)
