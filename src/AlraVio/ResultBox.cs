@@ -96,8 +96,16 @@ namespace AlraVio
 
         public void Dispose()
         {
-            menu.Dispose();
             base.Dispose();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                menu.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         private void ResultBox_GotFocus(object sender, EventArgs e)
