@@ -259,7 +259,7 @@ namespace AlraVio
                                     return false;
                                 }
                                 result = ScannDown(tg, i, r.col, fromRow, curRow - 1);
-                                result = result = ScannDown(tg, i, r.col, curRow + 1, toRow);
+                                if (result) result = ScannDown(tg, i, r.col, curRow + 1, toRow);
                                 i = r.col;
                                 curRow = r.row;
                                 Connect(tg, i, curRow);
@@ -276,12 +276,12 @@ namespace AlraVio
                                     Error.SetErrorMsg(EN.e127, i, curRow, tg.mathBox);
                                     return false;
                                 }
-                                for (col = i + 1; (tg.textCell[col, curRow - 1].dblChar != 0)
-                                    && (col <= tg.highCol); col++) ;
+                                for (col = i + 1; (col <= tg.highCol)
+                                    && (tg.textCell[col, curRow - 1].dblChar != 0); col++) ;
 
                                 j = col;
-                                for (col = i + 1; (tg.textCell[col, curRow + 1].dblChar != 0)
-                                    && (col <= tg.highCol); col++) ;
+                                for (col = i + 1; (col <= tg.highCol)
+                                    && (tg.textCell[col, curRow + 1].dblChar != 0); col++) ;
 
                                 j = Math.Max(j, col);
                                 if (result) result = ScannDown(tg, i + 1, j, fromRow, curRow - 1);
@@ -661,6 +661,7 @@ namespace AlraVio
             
             selectRect = new SelectRect[sliderRect.Length];
             sliderRect.CopyTo(selectRect, 0);
+            srLen = selectRect.Length;
             sliderRect = new SelectRect[0];
             slideRectSaved = false;
             Global.rectSelected = true;
@@ -713,6 +714,8 @@ namespace AlraVio
             r1.Height = 4;
 
             g.DrawRectangle(pen, r1);
+            pen.Dispose();
+            g.Dispose();
             tg.mathBox.Refresh();
         }
         
