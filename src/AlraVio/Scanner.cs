@@ -315,9 +315,10 @@ namespace AlraVio
                     if (tg.route != null)
                     {
                         // Skip empty cells at the start.
-                        for (; rslt && readChar.dblChar == 0; rslt = GetChar(ref readChar)) ;
+                        bool boxRslt = true;
+                        for (; boxRslt && readChar.dblChar == 0; boxRslt = GetChar(ref readChar)) ;
 
-                        rslt = ScannLoop();
+                        if (!ScannLoop()) rslt = false;
                     }
 
                     // Wrap up the integral argument, if integral mode was terminate incorrect.
@@ -1231,7 +1232,7 @@ namespace AlraVio
                     return bRtn;
                 }
                 else
-                    Error.SetErrorMsg(EN.e110, ch.col, ch.row, ch.textGrid.mathBox);
+                    Error.SetErrorMsg(EN.e110, ch.col, ch.row, tg.mathBox);
             }
 
             // Oct.
@@ -1250,7 +1251,7 @@ namespace AlraVio
                     }
                 }
 
-                Error.SetErrorMsg(EN.e110, ch.col, ch.row, ch.textGrid.mathBox);
+                Error.SetErrorMsg(EN.e110, ch.col, ch.row, tg.mathBox);
             }
 
             else if (char.IsLetterOrDigit(ch.baseChar) && Char.ToUpper(ch.baseChar) <= 'F')
@@ -1450,16 +1451,14 @@ namespace AlraVio
 
             while (readChar.baseChar != '"' && cont)
             {  
-                PutChar(readChar);
-                cont = GetChar(ref readChar);
-
                 if (readChar.baseChar == '\\')
                 {
                     PutChar(readChar);
                     cont = GetChar(ref readChar);
-                    PutChar(readChar);
-                    cont = GetChar(ref readChar);
                 }
+
+                PutChar(readChar);
+                cont = GetChar(ref readChar);
             }
 
             if (readChar.baseChar != '"')
@@ -2344,7 +2343,7 @@ namespace AlraVio
                             PutChar(Scanner.cut);
                             PutChar(':');
 
-                            GetChar(ref readChar);
+                            cont = GetChar(ref readChar);
                             awaitOperator = false;
                         }
                         else
@@ -2394,6 +2393,10 @@ namespace AlraVio
                                     bRtn = ReadValue();
                                 }
                             }
+                            else
+                            {
+                                bRtn = ReadValue();
+                            }
                         }
 
                         else
@@ -2426,7 +2429,7 @@ namespace AlraVio
                             return bRtn;
                         }
 
-                        cont = ReadSlash();
+                        bRtn = ReadSlash();
                         break;
 
                     // Root.
@@ -2459,7 +2462,7 @@ namespace AlraVio
                     // Open bracket.
                     case '(': case '{': case 0x1e7: case 0x1ed:
                         openParCnt++;
-                        cont = ReadBracket(readChar);
+                        bRtn = ReadBracket(readChar);
                         break;
 
                     
@@ -2475,7 +2478,7 @@ namespace AlraVio
                         if (fieldDefinition == false)
                         {
                             fieldDefinition = true;
-                            cont = ProReadBracket(readChar);
+                            bRtn = ProReadBracket(readChar);
                             fieldDefinition = false;
                         }
                         else
@@ -2528,7 +2531,7 @@ namespace AlraVio
 
                     // Open string text.
                     case '"':
-                        ReadString();
+                        bRtn = ReadString();
                         break;
 
                     // Close string text.
