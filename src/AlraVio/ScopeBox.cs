@@ -47,6 +47,7 @@ namespace AlraVio {
 			var identy = new System.Drawing.Drawing2D.Matrix();
 			identy.Translate(0, yOffset);
 			e.Graphics.Transform = identy;
+			identy.Dispose();
 
 			for (ScopeBuffer buf = buffer; buf != null; buf = buf.next) {
 				if (buf.ray.Length != 0)
@@ -63,6 +64,7 @@ namespace AlraVio {
 
 		private void NewBuffer(int n) {
 			ScopeBuffer buf = null;
+			buffer = null;
 			for (int i = 0; i < n; i++) {
 				buf = new ScopeBuffer();
 				buf.ray = new Point[scope.Width];
