@@ -165,7 +165,7 @@ namespace AlraVio {
 			Controls.Add(toolBar);
 			if(IsToolBoxVisible) ShowToolbar(); else HideToolbar();
 
-			IsAutoCalc = true;
+			IsAutoCalc = Global.IsSliderAutocal;
 			Refresh();
 		}	// end of Constructor
 
@@ -179,9 +179,9 @@ namespace AlraVio {
 			// Range
 			int y = trackBar.Height - 2*marginY;
 			rangeRect.Width = defaultWidth / 2 + 15;
-			if(trackBar.select) {
-				rangeRect.Y = marginY + y - y / trackBar.Maximum * trackBar.selEnd;
-				rangeRect.Height = y / trackBar.Maximum * (trackBar.selEnd - trackBar.selStart);
+			if(trackBar.select && trackBar.Maximum > 0) {
+				rangeRect.Y = marginY + y - y * trackBar.selEnd / trackBar.Maximum;
+				rangeRect.Height = y * (trackBar.selEnd - trackBar.selStart) / trackBar.Maximum;
 
 				rangePen.Width = 2;
 				rangePen.Color = System.Drawing.Color.Gray;
@@ -300,7 +300,7 @@ namespace AlraVio {
 				trackBar.Invoke(new Action(() => { trackBar.Maximum = tk.list.Length - 1; }));
 				trackBar.Invoke(new Action(() => { trackBar.TickFrequency = trackBar.Maximum / 16 + 1; }));
 			} else {
-				trackBar.Maximum = 0;
+				trackBar.Invoke(new Action(() => { trackBar.Maximum = 0; }));
 			}
 		}
 
@@ -357,7 +357,7 @@ namespace AlraVio {
 		public void ClearReferenceBoxFrom(int i) {
 			if(referenceName != null) {
 				while(i < refDisplay.textGrid.colCount) {
-					refDisplay.textGrid.textCell[i, 0] = referenceName[i];
+					refDisplay.textGrid.textCell[i, 0] = default(TChar);
 					i++;
 				}
 				refDisplay.Refresh();
