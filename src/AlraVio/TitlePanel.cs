@@ -9,8 +9,10 @@ namespace AlraVio
 
         protected override void OnPaint(PaintEventArgs pe)
         {
-            Pen pen = new Pen(Color.Gray);
-            pe.Graphics.DrawLine(pen, this.Left, this.Height-1, this.Width, this.Height - 1);
+            using (Pen pen = new Pen(Color.Gray))
+            {
+                pe.Graphics.DrawLine(pen, 0, this.Height-1, this.Width, this.Height - 1);
+            }
         }
     }
 }
