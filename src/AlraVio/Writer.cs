@@ -26,12 +26,13 @@ namespace AlraVio {
         }
         disposed = true;
       }
-      brush.Dispose();
-			aFont.Dispose();
+      if (brush != null) brush.Dispose();
+			if (aFont != null) aFont.Dispose();
     }
 
     public Color  color { get{return fontColor;}
                           set{fontColor = value;
+                              if (brush != null) brush.Dispose();
                               brush = new SolidBrush(value);
                              }
                         }
@@ -39,22 +40,30 @@ namespace AlraVio {
     public FontStyle style
                         { get{return fontStyle;}          
                           set{fontStyle = value;
-                              aFont = new Font(aFont.Name, aFont.Size, fontStyle);
+                              Font oldFont = aFont;
+                              aFont = new Font(oldFont.Name, oldFont.Size, fontStyle);
+                              oldFont.Dispose();
                              }
                         }
 
     public float  size  { get{return fontSize;}
                           set{fontSize = value;
-                              aFont = new Font(aFont.Name, fontSize, aFont.Style);
+                              Font oldFont = aFont;
+                              aFont = new Font(oldFont.Name, fontSize, oldFont.Style);
+                              oldFont.Dispose();
                              }
                         }
 
     public  void UseSymbol() {
-      aFont = new Font(Global.mathSymbolFontName, fontSize, aFont.Style);
+      Font oldFont = aFont;
+      aFont = new Font(Global.mathSymbolFontName, fontSize, oldFont.Style);
+      oldFont.Dispose();
     }
 
     public  void UseAnsi() {
-      aFont = new Font(mb.mbFont.FontFamily, fontSize, aFont.Style);
+      Font oldFont = aFont;
+      aFont = new Font(mb.mbFont.FontFamily, fontSize, oldFont.Style);
+      oldFont.Dispose();
     }
 
     public Graphics graph { set{graphics = value;} }
@@ -108,6 +117,7 @@ namespace AlraVio {
       string nodeName = "";
       string file     = fileName + ".xml";
       System.IO.FileStream fs = new System.IO.FileStream(ToolTipPath + "\\" + file, System.IO.FileMode.Open);
+      try {
       ToolTips.InitToolTipsEng();
       System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(fs);
       reader.XmlResolver = null;
@@ -121,6 +131,9 @@ namespace AlraVio {
         }
       }
       reader.Close();
+      } finally {
+        fs.Close();
+      }
     }
 
 //--------------------------
