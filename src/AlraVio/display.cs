@@ -187,8 +187,8 @@ using Microsoft.Win32;
 	    }
 	    else
 	    {
-	        // Nothing is plotted unless the first column holds more than j entries.
-	        if(n[0].list.Length > j)
+	        // Nothing is plotted unless column j + 1 exists.
+	        if(n.Length > j + 1)
 	        {
 		    for(int i = 0; i < n[0].list.Length; i++)
 		    {
@@ -220,7 +220,7 @@ using Microsoft.Win32;
 		}
 	    }
 	    else
-		if(n[0].list.Length > j)
+		if(n.Length > j + 1)
 		{
 		    for(int i = 0; i < n[0].list.Length; i++)
 		    {
@@ -237,7 +237,7 @@ using Microsoft.Win32;
 		else
 		    for(int i = 0; i < n[0].list.Length; i++)
 		    {
-		        // Used when the first column does not hold more than j entries: column j alone
+		        // Used when column j + 1 does not exist: column j alone
 		        // supplies both values of each point, giving ranges of zero height.
 		        s.Points.AddXY(mini, new object[] { n[j].list[i].val, n[j].list[i].val });
 		        mini += step;
@@ -297,7 +297,7 @@ using Microsoft.Win32;
 	    }
 	    else
 	    {
-	        if(n[0].list.Length >= j + 3)
+	        if(n.Length > j + 3)
 		{
 		    for(int i = 0; i < n[0].list.Length; i++)
 		    {
@@ -982,7 +982,7 @@ using Microsoft.Win32;
 			        {
 				    PutFastGridString(rb.textGrid, " ", ni);
 			        }
-			        WriteEndless(rb);
+			        PutFastGridString(rb.textGrid, "¥", ni);
 			    }
 			    else
 			        if((ni.typeFlag & NumTypeFlagSet.Nil) != 0)
@@ -1036,6 +1036,10 @@ using Microsoft.Win32;
 		    if(n.nex != null)
 		    {
 		    	FastWriteGridString(rb.textGrid, n.nex.resultString);
+			if((n.typeFlag & NumTypeFlagSet.Endless) != 0 && rb.textGrid.actCol > n.col)
+			{
+			    rb.textGrid.textCell[rb.textGrid.actCol - 1, rb.textGrid.actRow].flags |= CharFlagSet.Symbol;
+			}
 			if(n.nex.exponentString != "")
 			{
 			    FastWriteGridExpoString(rb.textGrid, n.nex.exponentString);
@@ -1069,7 +1073,7 @@ using Microsoft.Win32;
 
 	    if(rb.TableAxisVisible)
 	    {
-		rb.textGrid.actCol = tk.list[0].list.Length.ToString().Length + 1;
+		rb.textGrid.actCol = tk.list.Length.ToString().Length + 1;
 		rb.textGrid.usedCol = rb.textGrid.actCol;
 		rb.textGrid.actRow = 1;
 		rb.textGrid.usedRow = rb.textGrid.actRow;
@@ -1125,7 +1129,7 @@ using Microsoft.Win32;
 			    {
 				PutFastGridString(rb.textGrid, " ", ni);
 			    }
-			    WriteEndless(rb);
+			    PutFastGridString(rb.textGrid, "¥", ni);
 			}
 			else
 			    if((ni.typeFlag & NumTypeFlagSet.Nil) != 0)
@@ -1156,7 +1160,7 @@ using Microsoft.Win32;
 	    {
 		if(rb.TableAxisVisible)
 		{
-	    	    rb.textGrid.actCol = tk.list[i].list[0].col;
+	    	    rb.textGrid.actCol = tk.list[i].col;
 	    	    rb.textGrid.actRow = 0;
 		    FastWriteBoldGridString(rb.textGrid, (i + 1).ToString());
 		}
@@ -1166,6 +1170,10 @@ using Microsoft.Win32;
 		if(n.nex != null)
 		{
 		    FastWriteGridString(rb.textGrid, n.nex.resultString);
+		    if((n.typeFlag & NumTypeFlagSet.Endless) != 0 && rb.textGrid.actCol > n.col)
+		    {
+			rb.textGrid.textCell[rb.textGrid.actCol - 1, rb.textGrid.actRow].flags |= CharFlagSet.Symbol;
+		    }
 		    if(n.nex.exponentString != "")
 		    {
 			FastWriteGridExpoString(rb.textGrid, n.nex.exponentString);
@@ -1361,7 +1369,7 @@ using Microsoft.Win32;
 	    resultString = tk.text;
 
 	    tg.actCol = 0;
-	    tg.actRow = aMathBox.textGrid.actCol;
+	    tg.actRow = aMathBox.textGrid.actRow;
 	    FastWriteGridString(tg, resultString);
 	}
 
@@ -2093,7 +2101,9 @@ using Microsoft.Win32;
 				}
 			    }
 
-			if(SearchBaseExponent(n, out v))
+			Number nu = new Number();
+			nu.unit = un;
+			if(SearchBaseExponent(nu, out v))
 			{
 			    v = un.exponent - v + 1;
 			    unitStr += UnitTools.LengthSymbol[(int)un.type];
@@ -2129,19 +2139,17 @@ using Microsoft.Win32;
 	//------------------------------------------------------------
 	public static string HexToOct(string x)
 	{
-	// Converts each hex digit separately into a two-digit octal group and joins the groups; "F"
-	// gives "17" and "5" gives "05".
+	// Converts the whole hex text into its octal digits; "F" gives "17" and "10" gives "20".
 	string x0 = "";
 	string x1 = x;
 
-		for(int i = 0; i < x1.Length; i++)
+		BigInteger v = BigInteger.Parse("0" + x1, System.Globalization.NumberStyles.HexNumber);
+		while(v > 0)
 		{
-			char c = x1[i];
-			string cs = Convert.ToString(Convert.ToInt64(c.ToString(), 16), 8);
-			while(cs.Length < 2)
-			    cs = "0" + cs;
-			x0 += cs;
+			x0 = (v % 8).ToString() + x0;
+			v /= 8;
 		}
+		if(x0 == "") x0 = "0";
 		return x0;
 	}
 
@@ -2230,11 +2238,11 @@ using Microsoft.Win32;
 	            if(Math.Abs(ex) < ret.Length)
 		        ret = ret.Insert(ret.Length + ex, ".");
 		    else
-			if(Math.Abs(ex) < ret.Length)
+			if(Math.Abs(ex) == ret.Length)
 		            ret = "0." + ret;
 			else
 			{
-			    return BigToExponent(bi, ex, digits);
+			    return BigToExponent(bi, ex - (abs.Length - ret.Length), digits);
 			}
 
 		    // Trailing zeros after the point are removed, and the point too when nothing follows
@@ -2349,7 +2357,7 @@ using Microsoft.Win32;
 	        case MathAccuracyMode.BigNum :
 			// BigNum mode truncates to an integer first, so hex output has no fractional part.
 			BigInteger bi = BigNumber.BigTrunc(n.big, n.exponent);
-	                s = "0x" + bi.ToString("X");
+	                s = "0x" + BigInteger.Abs(bi).ToString("X");
 		        if(bi.Sign == -1) s = "-" + s;
 	    	    break;
 	                
@@ -2358,7 +2366,7 @@ using Microsoft.Win32;
 	    		{
 	        	    // In Decimal mode the hex text is cut to 18 digits; an exception during the
 	        	    // conversion reports EN.e143 at the token.
-	        	    s = String.Format("{0:X}", (ulong)n.nat);
+	        	    s = String.Format("{0:X}", (ulong)Math.Abs(n.nat));
 			    s = s.Substring(0, Math.Min(18, s.Length));
 			    s = "0x" + s;
 		    	    if(n.nat < 0) s = "-" + s;
@@ -2377,7 +2385,7 @@ using Microsoft.Win32;
 	        	// larger values report EN.e143 and leave s empty.
 	        	if(Math.Abs(n.nat) <= Math.Pow(2, 48))
 	        	{
-	        	    s = String.Format("{0:X}", (ulong)n.nat);
+	        	    s = String.Format("{0:X}", (ulong)Math.Abs(n.nat));
 			    s = s.Substring(0, Math.Min(12, s.Length));
 			    s = "0x" + s;
 		    	    if(n.nat < 0) s = "-" + s;
@@ -2403,7 +2411,7 @@ using Microsoft.Win32;
 	        {
 	        case MathAccuracyMode.BigNum :
 			BigInteger bi = BigNumber.BigTrunc(n.big, n.exponent);
-	                s = bi.ToString("X");
+	                s = BigInteger.Abs(bi).ToString("X");
 	                s = HexToBin(s);
 			s = "0b" + s;
 		        if(bi.Sign == -1) s = "-" + s;
@@ -2415,7 +2423,7 @@ using Microsoft.Win32;
 	    	    {
 	        	if(Math.Abs(n.nat) <= Math.Pow(2, 48))
 	        	{
-	        	    s = String.Format("{0:X}", (ulong)n.nat);
+	        	    s = String.Format("{0:X}", (ulong)Math.Abs(n.nat));
 	        	    s = HexToBin(s);
 			    s = "0b" + s;
 		    	    if(n.nat < 0) s = "-" + s;
@@ -2440,7 +2448,7 @@ using Microsoft.Win32;
 	        {
 	        case MathAccuracyMode.BigNum :
 			BigInteger bi = BigNumber.BigTrunc(n.big, n.exponent);
-	                s = bi.ToString("X");
+	                s = BigInteger.Abs(bi).ToString("X");
 	                s = HexToOct(s);
 			s = "0c" + s;
 		        if(bi.Sign == -1) s = "-" + s;
@@ -2452,7 +2460,7 @@ using Microsoft.Win32;
 	    	    {
 	        	if(Math.Abs(n.nat) <= Math.Pow(2, 48))
 	        	{
-	        	    s = String.Format("{0:X}", (ulong)n.nat);
+	        	    s = String.Format("{0:X}", (ulong)Math.Abs(n.nat));
 	        	    s = HexToOct(s);
 			    s = "0c" + s;
 		    	    if(n.nat < 0) s = "-" + s;
@@ -2849,7 +2857,7 @@ using Microsoft.Win32;
 		{
 		    string rs = rb.FormatText.Substring(0, v);
 	            rb.textGrid.WriteString(rs, CharFlagSet.Hal);
-		    if(rb.talkResult  && rb.talkString.Length > 0)
+		    if(rb.talkResult)
 		    {
 			rb.talkString = rs + " ";
 		    }
@@ -2987,7 +2995,7 @@ using Microsoft.Win32;
 	    {
 		for(int rc = n.col + 1; rc < Math.Min((result.textGrid.colCount + n.col + 1), mb.textGrid.colCount); rc++)
 		{
-		    if(mb.textGrid.textCell[rc, j].long64 != 0 ||mb.textGrid.textCell[rc, j].long64 != 0)
+		    if(mb.textGrid.textCell[rc, j].long64 != 0 ||mb.textGrid.rootInfo[rc, j].long64 != 0)
 		    {
 			gap = rc;
 			break;
