@@ -152,7 +152,7 @@ namespace AlraVio
 
         {
 
-        public static ulong buffer;
+        public ulong buffer;
 
         public void Include(byte bit)
 
@@ -168,7 +168,7 @@ namespace AlraVio
 
             {
 
-            buffer &= (ulong)~(1 << bit);
+            buffer &= ~((ulong)1 << bit);
 
             }
 
@@ -178,7 +178,7 @@ namespace AlraVio
 
             {
 
-            return buffer & buffer;
+            return v1.buffer & v2.buffer;
 
             }
 
