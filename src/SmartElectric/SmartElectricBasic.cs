@@ -530,6 +530,7 @@ namespace SmartElectric
                 _Value.Mul(omegaValue, tValue);
                 _Value.Add(_Value, phiValue);
                 _Value.Cos(_Value);
+                if (UValue != null) _Value.Mul(_Value, UValue);
                 Value = _Value;
             }
             else if (omegaValue != null && tValue != null)
@@ -537,6 +538,7 @@ namespace SmartElectric
                 Number _Value = new Number();
                 _Value.Mul(omegaValue, tValue);
                 _Value.Cos(_Value);
+                if (UValue != null) _Value.Mul(_Value, UValue);
                 Value = _Value;
             }
 
