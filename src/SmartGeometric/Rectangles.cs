@@ -134,7 +134,7 @@ namespace SmartGeometric
                     side.Slash(c, aa);
                     Value = new Number(side);
                 }
-                else if ((parent as Rectangles).a.IsValid && !(parent as Rectangles).b.IsValid)
+                else if (d != null && (parent as Rectangles).a.IsValid && !(parent as Rectangles).b.IsValid)
                 {
                     Number side = new Number();
                     side.Slash(d, new Number(2d));
