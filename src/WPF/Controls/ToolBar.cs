@@ -16,7 +16,9 @@ namespace WPF.Controls
         public Brush OverflowPanelBackground { get; set; }
 
         public Visibility IsOverflowButtonVisible { set { if (overflowButton != null) overflowButton.Visibility = value; } }
-        public Visibility IsThumbVisible { set { if (thumb != null) thumb.Visibility = value; } }
+        public Visibility IsThumbVisible { set { thumbVisibility = value; if (thumb != null) thumb.Visibility = value; } }
+
+        private Visibility thumbVisibility = Visibility.Visible;
 
         private System.Windows.Controls.Primitives.Thumb thumb;
         private System.Windows.Controls.Primitives.ToggleButton overflowButton;
@@ -69,7 +71,7 @@ namespace WPF.Controls
             thumb = this.GetTemplateChild("ToolBarThumb") as System.Windows.Controls.Primitives.Thumb;
             if ( thumb != null )
             {
-                thumb.Visibility = Visibility.Visible;
+                thumb.Visibility = thumbVisibility;
             }
 
             // toolbarのBorderThicknessは外まで１つ切り取る、Generic.xaml参照
