@@ -84,6 +84,34 @@ namespace AlraVio.Tests
             Assert.Equal(2, r.unit.exponent);
         }
 
+        private static Number Big(string a, string b, Action<Number, Number, Number> op)
+        {
+            Mode.mathMode = MathAccuracyMode.BigNum;
+            Number r = new Number();
+            op(r, BigNumber.StringToInfinity(a), BigNumber.StringToInfinity(b));
+            return r;
+        }
+
+        [Fact]
+        public void RoundsAndRaisesBigNumbers()
+        {
+            Assert.Equal("-3", Big("-3", "0", (r, a, b) => r.Floor(a)).text);
+            Assert.Equal("-1", Big("-0.5", "0", (r, a, b) => r.Floor(a)).text);
+            Assert.Equal("3", Big("3", "0", (r, a, b) => r.Ceil(a)).text);
+            Assert.Equal("0", Big("0.05", "0", (r, a, b) => r.Round(a)).text);
+            Assert.Equal(4m, Big("0.5", "-2", (r, a, b) => r.Power(a, b)).dec);
+            Assert.Equal(Math.Sqrt(0.5), Big("0.5", "0.5", (r, a, b) => r.Power(a, b)).val, 9);
+            Assert.False(Error.IsError());
+        }
+
+        [Fact]
+        public void ShowsOctalAndShortFloats()
+        {
+            Assert.Equal("37", Display.HexToOct("1F"));
+            Assert.Equal("0.1235", Display.BigToFloat(new System.Numerics.BigInteger(1235), -4, 4));
+            Assert.Equal(Display.BigToExponent(new System.Numerics.BigInteger(123456), -10, 4), Display.BigToFloat(new System.Numerics.BigInteger(123456), -10, 4));
+        }
+
         private static Number Fraction(long numerator, long denominator)
         {
             Number r = new Number();

@@ -62,6 +62,8 @@ namespace AlraVio.Tests
         {
             Mode.triMode = TriMode.radian;
             Assert.Equal(20, Ask((t, p) => t.Electric(p), "U?R,I", 10, 2), 9);
+            Assert.Equal(10 * Math.Cos(2), Ask((t, p) => t.Electric(p), "Ut?U,omega,t,phi", 10, 1, 1, 1), 9);
+            Assert.Equal(10 * Math.Cos(1), Ask((t, p) => t.Electric(p), "Ut?U,omega,t", 10, 1, 1), 9);
         }
 
         [Fact]
