@@ -798,11 +798,10 @@ using Microsoft.Win32;
 	{
 	// Estimates a table's width in characters by formatting each column's largest value. Each
 	// column adds its mantissa length, plus 1 for a prefix or the exponent length plus 4, plus 1
-	// separator. The locals are passed in ValToStr's order, so exponentString receives the
-	// mantissa and postResultString the exponent. A column whose largest value formats as "12.5"
-	// with no exponent counts 4 + 1 = 5.
+	// separator. A column whose largest value formats as "12.5" with no exponent counts
+	// 4 + 1 = 5.
+	string resultString = "";
 	string exponentString = "";
-	string postResultString = "";
 	string unitString = "";
 	string talk = "";
 
@@ -813,13 +812,13 @@ using Microsoft.Win32;
 	    for(int i = 0; i < n.list.Length; i++)
 	    {
 	        n.list[i].ListLimits();
-	        ValToStr(rb, n.list[i].nex.maxListValue, out exponentString, out postResultString, out exPrefix, out unitString, out talk);
-	        cnt += exponentString.Length;
+	        ValToStr(rb, n.list[i].nex.maxListValue, out resultString, out exponentString, out exPrefix, out unitString, out talk);
+	        cnt += resultString.Length;
 	        if(exPrefix) cnt += 1;
 	        else
-	            if(postResultString.Length > 0)
+	            if(exponentString.Length > 0)
 	            {
-		        cnt += postResultString.Length;
+		        cnt += exponentString.Length;
 		        cnt += 4;
 	            }
 	        cnt ++;
@@ -1659,7 +1658,7 @@ using Microsoft.Win32;
 	// set, aPrefix is the lower bound and ePrefix the upper bound: with Milli (-3) and Kilo (3),
 	// an actual exponent of 6 gives 3 and -9 gives -3. Without ePrefix, every value uses the
 	// aPrefix exponent.
-	int presetExponent = 0, preExponent = 0, minExponent = 0;
+	int presetExponent = 0, lowerExponent = 0, upperExponent = 0;
 
 	    if(mb.aPrefix == Prefix.AutoPrefix)
 	    {
@@ -1669,10 +1668,10 @@ using Microsoft.Win32;
 	    {
 		if(mb.ePrefix != Prefix.Nil)
 		{
-	            minExponent = GetPrefixValue(mb.ePrefix);
-	            preExponent = GetPrefixValue(mb.aPrefix);
-		    presetExponent = Math.Max(actualExponent, preExponent);
-		    presetExponent = Math.Min(presetExponent, minExponent);
+	            upperExponent = GetPrefixValue(mb.ePrefix);
+	            lowerExponent = GetPrefixValue(mb.aPrefix);
+		    presetExponent = Math.Max(actualExponent, lowerExponent);
+		    presetExponent = Math.Min(presetExponent, upperExponent);
 	        }
 	        else 
 	            presetExponent = GetPrefixValue(mb.aPrefix);
