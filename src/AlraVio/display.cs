@@ -1768,12 +1768,12 @@ using Microsoft.Win32;
 	// only about 15 significant digits. Example: big 12345 with exponent -2 becomes the decimal
 	// 123.45.
 	string x0 = "";
-	bool ua = (n.exponent < 0);
+	bool negativeExponent = (n.exponent < 0);
 	    if(n.big > (BigInteger)decimal.MaxValue || Math.Abs(n.exponent) >= 28)
 	{
 	    	double decNum;
 	    	double numPow = Math.Pow(10, Math.Abs(n.exponent));
-	    	if(ua) decNum = ((double)n.big) / numPow;
+	    	if(negativeExponent) decNum = ((double)n.big) / numPow;
 	    	else decNum = ((double)n.big) * numPow;
 	    	x0 = decNum.ToString(fs, ListTools.culture);
 	}
@@ -1781,7 +1781,7 @@ using Microsoft.Win32;
 	{
 		decimal decNum;
 		decimal numPow = (decimal)Math.Pow(10, Math.Abs(n.exponent));
-		if(ua) decNum = ((decimal)n.big) / numPow;
+		if(negativeExponent) decNum = ((decimal)n.big) / numPow;
 		else decNum = ((decimal)n.big) * numPow;
 		x0 = decNum.ToString(fs, ListTools.culture);
 	}
@@ -1921,26 +1921,26 @@ using Microsoft.Win32;
 	    while(rb.textGrid.rowCount < 3) rb.textGrid.AppendRow();
 
 	Number ln, ld;
-	int actLen, denLen;
+	int numLen, denLen;
 
 	    // Numerator and denominator go through double, so they are formatted like ordinary values
 	    // in the box's display mode.
 	    ln = new Number((double)n.numerator);
 	    ValToStr(rb, ln, out resultString, out expoStr, out exPrefix, out unitString, out talk);
-	    actLen = resultString.Length + expoStr.Length;
+	    numLen = resultString.Length + expoStr.Length;
 	    ld = new Number((double)n.denominator);
 	    ValToStr(rb, ld, out resultString, out expoStr, out exPrefix, out unitString, out talk);
 	    denLen = resultString.Length + expoStr.Length;
 
-	    if(actLen < denLen)
-	        rb.textGrid.actCol = 1 + (denLen - actLen) / 2;
+	    if(numLen < denLen)
+	        rb.textGrid.actCol = 1 + (denLen - numLen) / 2;
 	    else
 	        rb.textGrid.actCol = 1;
 	    rb.textGrid.actRow = 0;
 	    WriteValue(rb, ln, 0, false);
 
-	    if(actLen > denLen)
-	        rb.textGrid.actCol = 1 + (actLen - denLen) / 2;
+	    if(numLen > denLen)
+	        rb.textGrid.actCol = 1 + (numLen - denLen) / 2;
 	    else
 	        rb.textGrid.actCol = 1;
 	    rb.textGrid.actRow = 2;
@@ -3005,27 +3005,27 @@ using Microsoft.Win32;
 
 	    if(mb.textGrid.AddToCursor(result.textGrid.colCount, result.textGrid.rowCount))
 	    {
-		int evac = mb.textGrid.actRow;
+		int destRow = mb.textGrid.actRow;
 	        for(int j = 0; j < result.textGrid.rowCount; j++)
 	        {
-		    int eac = mb.textGrid.actCol;
+		    int destCol = mb.textGrid.actCol;
 		    for(int i = 0; i < result.textGrid.colCount; i++)
 		    {
 		        // When something is in the way, cells from the cursor up to gap are filled with
 		        // '#' instead of the result, so existing content is not overwritten.
 		        if(gap >= 0)
 		        {
-		            if(eac >= gap) break;
-		            mb.textGrid.textCell[eac, evac].baseChar = '#';
+		            if(destCol >= gap) break;
+		            mb.textGrid.textCell[destCol, destRow].baseChar = '#';
 		        }
 		        else
 		        {
-		            mb.textGrid.textCell[eac, evac] = result.textGrid.textCell[i, j];
+		            mb.textGrid.textCell[destCol, destRow] = result.textGrid.textCell[i, j];
 		        }
-		            mb.textGrid.textCell[eac, evac].flags |= CharFlagSet.Hal;
-		        eac++;
+		            mb.textGrid.textCell[destCol, destRow].flags |= CharFlagSet.Hal;
+		        destCol++;
 		    }
-		    evac++;
+		    destRow++;
 	        }
 		result.FreeBox();
 	        return true;
