@@ -158,14 +158,14 @@ namespace AlraVio
 
 		public static int GetTermLen()
 		{ //Longest term containing only letters and digits 
-			int aError = 0;
+			int termLen = 0;
 			int col = AError.errorCol;
 			int row = AError.errorRow;
 			while (col <= AError.mathBox.textGrid.highCol && char.IsLetterOrDigit(AError.mathBox.textGrid.textCell[col, row].baseChar))
 			{
-				aError++; col++;
+				termLen++; col++;
 			}
-			return aError;
+			return termLen;
 		}
 		public static DrawList DrawExpresionRect(TextGrid grid, int aCol, int aRow)
 		{
@@ -195,7 +195,7 @@ namespace AlraVio
 
 				System.Drawing.Rectangle ar = AError.mathBox.CellRect(AError.errorCol, AError.errorRow);
 				int nn = Math.Max(GetTermLen(), 1);
-				ar.Width = (int)(AError.mathBox.ColWidth) * nn;
+				ar.Width = AError.mathBox.ColWidth * nn;
 
 				System.Drawing.Pen p = new System.Drawing.Pen(new SolidBrush(System.Drawing.Color.Blue), 1);
 				AError.errorCell = AError.mathBox.AddDrawItem(DrawSign.dsRect, ar, p, "error cell");
