@@ -79,8 +79,7 @@ namespace AlraVio
 
                 foreach (char c in dg)
                 {
-                    int b = (int)c;
-                    ret += (char)(b);
+                    ret += c;
                 }
                 ret = ret.Substring(0, ret.Length - 1);
                 if (overflow) ret = "1" + ret;

@@ -108,7 +108,7 @@ namespace AlraVio
       panelCenter.HorizontalScroll.Value  =  0;
       panelCenter.VerticalScroll.Value  =  0;
 
-      number = (Number)rb.tok;
+      number = rb.tok;
       maxNumber  =  number.list.Length - 1;
 
       IsAxis  =  rb.TableAxisVisible;
@@ -164,7 +164,7 @@ namespace AlraVio
         {
         for (int j = 0; j < rb.tok.list.Length; j++)
           {
-          columnNumber  =  (Number)rb.tok.list[j];
+          columnNumber  =  rb.tok.list[j];
           topCounterRow.textGrid.actCol  =  columnNumber.col;
           display.FastWriteGridString(topCounterRow.textGrid, (j + 1).ToString());
           }
