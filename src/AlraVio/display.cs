@@ -569,14 +569,12 @@ using Microsoft.Win32;
 	// Looks up the x-axis variable by xAxisName and stores it in cb.xAxisToken. A name that is not
 	// found stores null, which the plotting methods treat as no x axis. Nothing changes when no
 	// x-axis reference box is set.
-	Token tk;
 	TChar[] xs = new TChar[64];
 
 	    if(cb.xAxisReferenzBox == null) return;
 	    Tools.CopyTXString(cb.xAxisName, out xs);
 
-	tk = ListTools.gridList.SearchToken(xs);
-	    cb.xAxisToken = tk;
+	    cb.xAxisToken = ListTools.gridList.SearchToken(xs);
 	}
 	//------------------------------------------------------------
 	public string GetPreFormat(ResultBox rb)
@@ -1215,10 +1213,7 @@ using Microsoft.Win32;
 	public void WriteString(ResultBox rb, Number tk)
 	{
 	// Writes a string result at the grid cursor through TextGrid.WriteString with the Hal flag.
-	string resultString = "";
-
-	    resultString = tk.text;
-	    rb.textGrid.WriteString(resultString, CharFlagSet.Hal);
+	    rb.textGrid.WriteString(tk.text, CharFlagSet.Hal);
 	}
 	//-----------------------------------------------------------
 	public void PutFastString(ResultBox rb, Number n)
@@ -2123,11 +2118,9 @@ using Microsoft.Win32;
 	// Expands every hex digit into four binary digits, keeping leading zeros, so "A3" becomes
 	// "10100011".
 	string x0 = "";
-	string x1 = x;
-
-	    for(int i = 0; i < x1.Length; i++)
+	    for(int i = 0; i < x.Length; i++)
 	    {
-	        char c = x1[i];
+	        char c = x[i];
 	        string cs = Convert.ToString(Convert.ToInt64(c.ToString(), 16), 2);
 	        while(cs.Length < 4) cs = "0" + cs;
 	        x0 += cs;
@@ -2140,9 +2133,7 @@ using Microsoft.Win32;
 	{
 	// Converts the whole hex text into its octal digits; "F" gives "17" and "10" gives "20".
 	string x0 = "";
-	string x1 = x;
-
-		BigInteger v = BigInteger.Parse("0" + x1, System.Globalization.NumberStyles.HexNumber);
+		BigInteger v = BigInteger.Parse("0" + x, System.Globalization.NumberStyles.HexNumber);
 		while(v > 0)
 		{
 			x0 = (v % 8).ToString() + x0;
