@@ -313,7 +313,7 @@ namespace AlraVio {
             buttonShow3D.BorderThickness = new System.Windows.Thickness(0);
             toolBarOptions.Items.Add(buttonShow3D);
 
-            //Zustand der fixierten Schaltflächen setzen, 3.3.
+            //Zustand der fixierten Schaltflächen setzen
             RefreshToolBarState();
         }
 
@@ -501,7 +501,7 @@ namespace AlraVio {
         /// fixierte Achsenschaltflächen auf der Werkzeugleisten mit Zustand der Parameter korrigieren
         /// </summary>
         private void CheckShowAxis() {
-            // Zustand der Schaltflächen auf der Toolbar prüfen und setzen (3.3.)
+            // Zustand der Schaltflächen auf der Toolbar prüfen und setzen
             if (chartBox.showAxis) {
                 // Aktiviert
                 buttonShowAxis.BorderBrush = MainWindow.toolBoxActivFrameColor;
@@ -510,10 +510,10 @@ namespace AlraVio {
                 buttonShowAxis.BorderBrush = System.Windows.Media.Brushes.Transparent;
             }
 
-            // Zustand der Schaltfläche auf der Toolbox prüfen und setzen (3.3.)
+            // Zustand der Schaltfläche auf der Toolbox prüfen und setzen
             buttonShowAxis.IsChecked = chartBox.showAxis;
 
-            // Zustand der Schaltfläche im Menu prüfen und setzen (3.3.)
+            // Zustand der Schaltfläche im Menu prüfen und setzen
             if (chartBox == Global.actualChartBox) {
                 Global.window.SetChartShowAxisCheckMark(chartBox.showAxis);
             }
@@ -538,7 +538,7 @@ namespace AlraVio {
         /// fixierte Schaltfläche Formelbeschriftung auf der Werkzeugleiste mit Zustand der Parameter korrigieren
         /// </summary>
         private void CheckShowLabel() {
-            // Zustand der Schaltflächen auf der Toolbar prüfen und setzen (3.3.)
+            // Zustand der Schaltflächen auf der Toolbar prüfen und setzen
             if (chartBox.showLabel) {
                 // Aktiviert
                 buttonShowLabel.BorderBrush = MainWindow.toolBoxActivFrameColor;
@@ -547,10 +547,10 @@ namespace AlraVio {
                 buttonShowLabel.BorderBrush = System.Windows.Media.Brushes.Transparent;
             }
 
-            // Zustand der Schaltfläche auf der Toolbox prüfen und setzen (3.3.)
+            // Zustand der Schaltfläche auf der Toolbox prüfen und setzen
             buttonShowLabel.IsChecked = chartBox.showLabel;
 
-            // Zustand der Schaltfläche im Menu prüfen und setzen (3.3.)
+            // Zustand der Schaltfläche im Menu prüfen und setzen
             if (chartBox == Global.actualChartBox) {
                 Global.window.SetChartShowLabelCheckMark(chartBox.showLabel);
             }
@@ -575,7 +575,7 @@ namespace AlraVio {
         /// fixierte Schaltfläche 3D-Darstellung auf der Werkzeugleiste mit Zustand der Parameter korrigieren
         /// </summary>
         private void CheckShow3D() {
-            // Zustand der Schaltflächen auf der Toolbar prüfen und setzen (3.3.)
+            // Zustand der Schaltflächen auf der Toolbar prüfen und setzen
             if (chartBox.enable3d) {
                 // Aktiviert
                 buttonShow3D.BorderBrush = MainWindow.toolBoxActivFrameColor;
@@ -584,10 +584,10 @@ namespace AlraVio {
                 buttonShow3D.BorderBrush = System.Windows.Media.Brushes.Transparent;
             }
 
-            // Zustand der Schaltfläche auf der Toolbox prüfen und setzen (3.3.)
+            // Zustand der Schaltfläche auf der Toolbox prüfen und setzen
             buttonShow3D.IsChecked = chartBox.enable3d;
 
-            // Zustand der Schaltfläche im Menu prüfen und setzen (3.3.)
+            // Zustand der Schaltfläche im Menu prüfen und setzen
             if (chartBox == Global.actualChartBox) {
                 Global.window.SetChartShow3DCheckMark(chartBox.enable3d);
             }
@@ -612,7 +612,7 @@ namespace AlraVio {
         /// fixierte Schaltfläche Legenden-Darstellung auf der Werkzeugleisten mit Zustand der Parameter korrigieren
         /// </summary>
         private void CheckShowLegend() {
-            // Zustand der Schaltflächen auf der Toolbar prüfen und setzen (3.3.)
+            // Zustand der Schaltflächen auf der Toolbar prüfen und setzen
             if (chartBox.showLegende) {
                 // Aktiviert
                 buttonShowLegend.BorderBrush = MainWindow.toolBoxActivFrameColor;
@@ -620,10 +620,10 @@ namespace AlraVio {
                 // Nicht aktiviert
                 buttonShowLegend.BorderBrush = System.Windows.Media.Brushes.Transparent;
             }
-            // Zustand der Schaltfläche auf der Toolbox prüfen und setzen (3.3.)
+            // Zustand der Schaltfläche auf der Toolbox prüfen und setzen
             buttonShowLegend.IsChecked = chartBox.showLegende;
 
-            // Zustand der Schaltfläche im Menu prüfen und setzen (3.3.)
+            // Zustand der Schaltfläche im Menu prüfen und setzen
             if (chartBox == Global.actualChartBox) {
                 Global.window.SetChartShowLegendCheckMark(chartBox.showLegende);
             }
