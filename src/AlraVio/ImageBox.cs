@@ -290,9 +290,8 @@ namespace AlraVio
                     ToolBar.buttonSize.BorderThickness = new System.Windows.Thickness(0.0);
                 }
 
-                double dummyRatio = (double)originalBitmap.Height / (double)originalBitmap.Width * picture.Width - (double)picture.Height;
-                bool ratioTrigger = Math.Abs(dummyRatio) <= 1.0;
-                IsMaintainRatio = ratioTrigger;
+                double heightDeviation = (double)originalBitmap.Height / (double)originalBitmap.Width * picture.Width - (double)picture.Height;
+                IsMaintainRatio = Math.Abs(heightDeviation) <= 1.0;
                 ToolBar.buttonRatio.IsChecked = IsMaintainRatio;
                 if (IsMaintainRatio)
                 {

@@ -86,7 +86,7 @@ namespace AlraVio {
         /// Brazilian codes, which InitKeyboardFR also uses for the large bracket forms, power and
         /// slash.
         /// </summary>
-        private const byte pobusBr1SOpen  = 0x39;
+        private const byte pobBr1SOpen    = 0x39;
         private const byte pobBr1SClose   = 0x30;
 
         private const byte pobBr1LOpen    = 0x39;

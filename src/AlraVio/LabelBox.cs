@@ -523,7 +523,7 @@ namespace AlraVio
 		/// </summary>
         protected void ExecPaint(Graphics graphics, Rectangle offset)
 		{
-			SolidBrush transBrush = new SolidBrush(ForeColor);
+			SolidBrush textBrush = new SolidBrush(ForeColor);
 			Func<double, double> angle_to_radian = angle => Math.PI * angle / 180; 
 
 			// Text wraps at the parent's width, so Parent must be set before the label paints.
@@ -555,19 +555,19 @@ namespace AlraVio
 			int x = 0, y = 0;
 			// The quadrant decides which corner of the box the unrotated text origin is moved to
 			// before rotating.
-			int direct = 
+			int quadrant = 
 				((0 <= rotate) && (rotate < 90))   ? 1  :
 				((90 <= rotate) && (rotate < 180)) ? 2  :
 				((180 <= rotate) && (rotate < 270)) ? 3 :
 				((270 <= rotate) && (rotate < 360)) ? 4 :  0;
 
-			if (direct == 1)
+			if (quadrant == 1)
 			{
 				// Rotating clockwise swings the text's left side toward negative x, so the origin
 				// moves right by |h·sin|; at 45° this gives (15, 0).
 				x = Math.Abs(heightSin);
 			}
-			else if (direct == 2)
+			else if (quadrant == 2)
 			{
 				x = width;
 				y = Math.Abs(heightCos);
@@ -581,7 +581,7 @@ namespace AlraVio
 					IsNewSize = false;
 				}
 			}
-			else if (direct == 3)
+			else if (quadrant == 3)
 			{
 				x = Math.Abs(widthCos);
 				y = height;
@@ -595,7 +595,7 @@ namespace AlraVio
 					IsNewSize = false;
 				}
 			}
-			else if (direct == 4)
+			else if (quadrant == 4)
 			{
 				y = Math.Abs(widthSin);
 
@@ -613,8 +613,8 @@ namespace AlraVio
 			// Rotate angle (+=clockwise)
 			graphics.RotateTransform(RotateAngle);
 			// Drawing text using graphic object
-			graphics.DrawString(NewText, Font, transBrush, 0, 0);
-			transBrush.Dispose();
+			graphics.DrawString(NewText, Font, textBrush, 0, 0);
+			textBrush.Dispose();
 			// Sets the world transform of graphic to the unit matrix
 			graphics.Transform = new Matrix();
 

@@ -1171,14 +1171,14 @@ namespace AlraVio
 			int minX = Global.marginLeft + offset.X;
 
 			this.pen.Color = Mode.GridColor;
-			for (int hLine = Global.marginLeft + offset.X; hLine < (this.width + offset.X); hLine += this.ColWidth)
+			for (int lineX = Global.marginLeft + offset.X; lineX < (this.width + offset.X); lineX += this.ColWidth)
 			{
-				graph.DrawLine(this.pen, hLine, minY, hLine, maxY);
+				graph.DrawLine(this.pen, lineX, minY, lineX, maxY);
 			}
 
-			for (int vLine = Global.marginTop + offset.Y; vLine < (this.height + offset.Y); vLine += this.RowHeight)
+			for (int lineY = Global.marginTop + offset.Y; lineY < (this.height + offset.Y); lineY += this.RowHeight)
 			{
-				graph.DrawLine(this.pen, minX, vLine, maxX, vLine);
+				graph.DrawLine(this.pen, minX, lineY, maxX, lineY);
 			}
 			this.pen.Color = Mode.UserColor;
 		}
