@@ -317,8 +317,7 @@ namespace AlraVio
         }
 
         public void SetMathBoxComboFontSize(float n) {
-            string s = n.ToString();
-            ComboMathFontSize.Text = s;
+            ComboMathFontSize.Text = n.ToString();
         }
 
         #region SpinDigits - Event Callback
@@ -440,7 +439,7 @@ namespace AlraVio
             }
             Mode.triMode = TriMode.degrees;
             SetDegreeBtnOnCheck();
-            AlraVio.Properties.Settings.Default.MathTriMode = 1;
+            AlraVio.Properties.Settings.Default.MathTriMode = (int)TriMode.degrees;
         }
 
         public void SetRadianBtnOnCheck() {
@@ -468,7 +467,7 @@ namespace AlraVio
             }
             Mode.triMode = TriMode.radian;
             SetRadianBtnOnCheck();
-            AlraVio.Properties.Settings.Default.MathTriMode = 0;
+            AlraVio.Properties.Settings.Default.MathTriMode = (int)TriMode.radian;
         }
 
         public void SetGradianBtnOnCheck() {
@@ -486,18 +485,18 @@ namespace AlraVio
             }
             Mode.triMode = TriMode.gradian;
             SetGradianBtnOnCheck();
-            AlraVio.Properties.Settings.Default.MathTriMode = 2;
+            AlraVio.Properties.Settings.Default.MathTriMode = (int)TriMode.gradian;
         }
         #endregion // Function TriMode - Event CallBacks
 
         #region RibbonMenuButtonDecText - Event CallBacks 
         // set correct text in menu button
-        public static void SetDisplayModeButtonText(DisplayMode mb) {
-            Global.window.ButtonDisplayMode.Label = GetResultButtonText(mb);
+        public static void SetDisplayModeButtonText(DisplayMode mode) {
+            Global.window.ButtonDisplayMode.Label = GetResultButtonText(mode);
         }
 
-        public static string GetResultButtonText(DisplayMode mb) {
-            switch (mb) {
+        public static string GetResultButtonText(DisplayMode mode) {
+            switch (mode) {
                 case DisplayMode.ExponentScien: return "Scienfic Exp";
                 case DisplayMode.ExponentTech: return "Technic Exp";
                 case DisplayMode.Float: return "Floating Pt";
@@ -511,8 +510,8 @@ namespace AlraVio
             }
         }
 
-        public static string GetResultButtonFullText(DisplayMode mb) {
-            switch (mb) {
+        public static string GetResultButtonFullText(DisplayMode mode) {
+            switch (mode) {
                 case DisplayMode.ExponentScien: return "Scienfic Exponent";
                 case DisplayMode.ExponentTech: return "Technical Exponent";
                 case DisplayMode.Float: return "Floating Point";
@@ -573,8 +572,7 @@ namespace AlraVio
         }
 
         public void SetMathBoxPlacesComboText(int n) {
-            string s = n.ToString();
-            ComboMathDigitPlaces.Text = s;
+            ComboMathDigitPlaces.Text = n.ToString();
         }
 
         private void InitMathPlacesCombo() {
@@ -586,11 +584,11 @@ namespace AlraVio
 
         
         private void ComboMathDigitPlaces_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            String fSize = null;
+            String placesText = null;
             if (e.AddedItems.Count > 0) {
-                fSize = ((TextBlock)e.AddedItems[0]).Text;
+                placesText = ((TextBlock)e.AddedItems[0]).Text;
             } else return;
-            int d = Convert.ToInt16(fSize, ListTools.culture);
+            int d = Convert.ToInt16(placesText, ListTools.culture);
             ResetFocus();
             MathBox mb = Global.actualMathBox;
             if (mb != null) {
