@@ -365,7 +365,7 @@ namespace AlraVio
         private static MathBox _actualMathBox;
         public static bool fixRowCnt = false;
         public static bool fixMainGrid = false;
-        private static int actualRowHeight = (int)(ansiFont.Height / 1.0);  // Zeichenhöhe als Vorlage für Abstände
+        private static int actualRowHeight = (int)(ansiFont.Height / rowHeightFactor);  // Zeichenhöhe als Vorlage für Abstände
         private static int actualColWidth = (int)(ansiFont.Height / 1.8f);   // Mit Symbolfont gemessene Zeichenbreite
         public static int actualPenWidth = 1;
         public const double colWidthFactor = 1.8;
@@ -679,7 +679,7 @@ namespace AlraVio
                 _MathFontSize = value;
                 ansiFont = new Font(mathAnsiFontName, _MathFontSize);
                 mathSymbolFont = new Font(mathSymbolFontName, _MathFontSize);
-                actualRowHeight = (int)(ansiFont.Height / 1.0);
+                actualRowHeight = (int)(ansiFont.Height / rowHeightFactor);
                 actualColWidth = (int)(ansiFont.Height / 1.8f);
                 Properties.Settings.Default.MathFontSize = (int)value;
             }
@@ -696,7 +696,7 @@ namespace AlraVio
                 _ansiFontName = value;
                 Properties.Settings.Default.AnsiFontName = value;
                 ansiFont = new Font(_ansiFontName, mathFontSize);
-                actualRowHeight = (int)(ansiFont.Height / 1.0);
+                actualRowHeight = (int)(ansiFont.Height / rowHeightFactor);
                 actualColWidth = (int)(ansiFont.Height / 1.8f);
             }
         }

@@ -962,28 +962,28 @@ namespace AlraVio
             {
                 ChartBox chart = (ChartBox)b;
                 chart.ToolBar.Hide();
-                (b as Box).Top += Global.toolBoxHeight;
+                b.Top += Global.toolBoxHeight;
                 chart.height -= Global.toolBoxHeight;
                 chart.chart.Top = chart.TopMargin;
             }
             else if (b is EditBox)
             {
                 (b as EditBox).toolBar.Hide();
-                (b as Box).Top += Global.toolBoxHeight;
+                b.Top += Global.toolBoxHeight;
                 (b as EditBox).height -= Global.toolBoxHeight;
                 (b as EditBox).edit.Top = b.TopMargin;
             }
             else if (b is ProgramBox)
             {
                 (b as ProgramBox).toolBar.Hide();
-                (b as Box).Top += Global.toolBoxHeight;
+                b.Top += Global.toolBoxHeight;
                 (b as ProgramBox).height -= Global.toolBoxHeight;
                 (b as ProgramBox).ed.Top = b.TopMargin;
             }
             else if (b is ImageBox)
             {
                 (b as ImageBox).toolBar.Hide();
-                (b as Box).Top += Global.toolBoxHeight;
+                b.Top += Global.toolBoxHeight;
                 (b as ImageBox).height -= Global.toolBoxHeight;
                 (b as ImageBox).picture.Top = b.TopMargin + 2;
             }

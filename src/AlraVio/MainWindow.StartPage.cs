@@ -308,8 +308,8 @@ namespace AlraVio
             if (PrintTools.IsSelection)
             {
                 newBox = new ScopeBox(new System.Drawing.Point(PrintTools.SelectionRect.X, PrintTools.SelectionRect.Y));
-                newBox.width = (int)PrintTools.SelectionRect.Width;
-                newBox.height = (int)PrintTools.SelectionRect.Height;
+                newBox.width = PrintTools.SelectionRect.Width;
+                newBox.height = PrintTools.SelectionRect.Height;
                 PrintTools.IsSelection = false;
                 Global.mainPanel.Refresh();
             }

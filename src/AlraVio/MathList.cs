@@ -117,8 +117,7 @@ namespace AlraVio
         {
             if (lastProg != firstProg)
             {
-                Token tmp = lastProg.prev;
-                lastProg = tmp;
+                lastProg = lastProg.prev;
             }
         }
 

@@ -4016,7 +4016,7 @@ namespace AlraVio
 				dt = DateTime.Now;
 			}
 			else
-			dt = new DateTime((long)a.nat);
+			dt = new DateTime(a.nat);
 
 			this.CreateList(6);
 
