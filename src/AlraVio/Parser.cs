@@ -122,7 +122,7 @@ namespace AlraVio
                         break;
                     else if (IsNameStartLetter(dx[0].baseChar))
                     {
-                        tk = (Token)list.AddTerm(list.box);
+                        tk = list.AddTerm(list.box);
                         ListTools.SetTokenName(dx, tk);
 
                         tk.id = SymbolIdent.Variable;
@@ -205,8 +205,8 @@ namespace AlraVio
                     aTerm.id = SymbolIdent.siFunction;
                     aTerm.typ = SymbolType.stFunction;
                     aTerm.child = new MathList(list.box);
-                    ((MathList)aTerm.child).parent = list;
-                    list = (MathList)aTerm.child;
+                    aTerm.child.parent = list;
+                    list = aTerm.child;
                     aTerm = tkDummy;
                     aItem = null;
                     operatorMode = false;
@@ -358,7 +358,7 @@ namespace AlraVio
         private void AddKeyWord (SymbolIdent id, MathList list, ref Token tk, 
             TChar[] dx, ref bool Result)
         {
-            tk = (Token)list.AddTerm(list.box);
+            tk = list.AddTerm(list.box);
             ListTools.SetTokenName(dx, tk);
             tk.id = id;
             tk.typ = SymbolType.stKeyWord;
@@ -667,7 +667,7 @@ namespace AlraVio
         {
             if (FunctionHandler(ref xStr, ref list, false))
             {
-                aTerm = (Token)list.AddTerm(list.box);
+                aTerm = list.AddTerm(list.box);
                 aTerm.id = SymbolIdent.siResult;
                 aTerm.typ = SymbolType.stKeyWord;
                 aTerm.col = (short)dx[0].col;
@@ -725,7 +725,7 @@ namespace AlraVio
 
             if (!(progMode || AddMathKeyWord(list, dx)))
             {
-                tk = (Token)list.AddTerm(list.box);
+                tk = list.AddTerm(list.box);
                 ListTools.SetTokenName(dx, tk);
                 tk.box = dx[0].textGrid.mathBox;
                 tk.id = SymbolIdent.Variable;
@@ -1600,7 +1600,7 @@ namespace AlraVio
                             usr = cil.Count / usc;
                         }
 
-                        tx.token = (Token)ListTools.gridList.AddTerm(
+                        tx.token = ListTools.gridList.AddTerm(
                             ListTools.gridList.box);
                         ListTools.SetTokenName(tx.tokenName, tx.token);
                         tx.token.id = SymbolIdent.Variable;

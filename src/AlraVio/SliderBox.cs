@@ -40,7 +40,7 @@ namespace AlraVio {
 		bool IsValueChanged = false;
 
 		public const int defaultWidth = 75;
-		public int clientWidth = 75 - Global.marginRight - Global.marginLeft;
+		public int clientWidth = defaultWidth - Global.marginRight - Global.marginLeft;
 
 		public Rectangle rangeRect = new Rectangle();	// range of listing (selected part) highlighted
 		Pen rangePen = new Pen(Color.LightBlue);
