@@ -612,14 +612,14 @@ namespace AlraVio
                     }
                     else
                     {
-                        bool ki = false;
+                        bool comma = false;
                         if ( row>0) {
-                            CalcParenthesis(list,p,ref t,false,ref ki);
+                            CalcParenthesis(list,p,ref t,false,ref comma);
                             res.list[len].list[col].Read((Number)t);
                         }
                         else
                         {
-                            CalcParenthesis(list,p,ref t,false,ref ki);
+                            CalcParenthesis(list,p,ref t,false,ref comma);
                             res.list[col].Read((Number)t);
                             if ((NumTypeFlagSet.List&t.typeFlag)!=0 )
                             {

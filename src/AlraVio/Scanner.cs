@@ -1516,7 +1516,7 @@ namespace AlraVio
         /// <returns></returns>
         private bool ProReadBracket(TChar bChar)
         {
-            bool rtn, senco, comco;
+            bool savedSemicolonAllowed, savedCommaAllowed, savedColonIsFieldStep;
             bool bRtn = true;
 
             PutChar(Scanner.cut);
@@ -1532,9 +1532,9 @@ namespace AlraVio
 
             if (bRtn)
             {
-                rtn = semicolonAllowed;
-                senco = commaAllowed;
-                comco = colonIsFieldStep;
+                savedSemicolonAllowed = semicolonAllowed;
+                savedCommaAllowed = commaAllowed;
+                savedColonIsFieldStep = colonIsFieldStep;
 
                 if (bChar.baseChar == '[' || bChar.dblChar == 490)
                 {
@@ -1545,9 +1545,9 @@ namespace AlraVio
 
                 bRtn = ScannLoop();
 
-                commaAllowed = senco;
-                semicolonAllowed = rtn;
-                colonIsFieldStep = comco;
+                commaAllowed = savedCommaAllowed;
+                semicolonAllowed = savedSemicolonAllowed;
+                colonIsFieldStep = savedColonIsFieldStep;
             }
 
             if (bRtn)
@@ -1576,7 +1576,7 @@ namespace AlraVio
         /// <returns></returns>
         private bool ReadBracket(TChar bChar)
         {
-            bool rtn, senco;
+            bool savedSemicolonAllowed, savedCommaAllowed;
             bool bRtn = true;
 
             PutChar(Scanner.cut);
@@ -1592,8 +1592,8 @@ namespace AlraVio
             if (bRtn)
             {
 
-                rtn = semicolonAllowed;
-                senco = commaAllowed;
+                savedSemicolonAllowed = semicolonAllowed;
+                savedCommaAllowed = commaAllowed;
 
                 if (bChar.baseChar == '[' || bChar.dblChar == 490)
                 {
@@ -1603,8 +1603,8 @@ namespace AlraVio
 
                 bRtn = ScannLoop();
 
-                commaAllowed = senco;
-                semicolonAllowed = rtn;
+                commaAllowed = savedCommaAllowed;
+                semicolonAllowed = savedSemicolonAllowed;
 
             }
 

@@ -44,10 +44,10 @@ namespace AlraVio {
 
 		private void scope_Paint(object sender, PaintEventArgs e) {
 			e.Graphics.PixelOffsetMode = PixelOffsetMode.HighSpeed;
-			var identy = new System.Drawing.Drawing2D.Matrix();
-			identy.Translate(0, yOffset);
-			e.Graphics.Transform = identy;
-			identy.Dispose();
+			var translation = new System.Drawing.Drawing2D.Matrix();
+			translation.Translate(0, yOffset);
+			e.Graphics.Transform = translation;
+			translation.Dispose();
 
 			for (ScopeBuffer buf = buffer; buf != null; buf = buf.next) {
 				if (buf.ray.Length != 0)

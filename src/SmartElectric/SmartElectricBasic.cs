@@ -515,10 +515,10 @@ namespace SmartElectric
             {
                 Number _Value = new Number();
                 Number _One = new Number(1);
-                Number _NegiOne = new Number();
+                Number _Zero = new Number();
                 Number _e = new Number(BigNumber.e);
                 _Value.Slash(tValue, TauValue);
-                _Value.Sub(_NegiOne, _Value);
+                _Value.Sub(_Zero, _Value);
                 _Value.Power(_e, _Value);
                 _Value.Sub(_One, _Value);
                 _Value.Mul(_Value, UValue);
@@ -559,10 +559,10 @@ namespace SmartElectric
             {
                 Number _Value = new Number();
                 Number _One = new Number(1);
-                Number _NegiOne = new Number();
+                Number _Zero = new Number();
                 Number _e = new Number(BigNumber.e);
                 _Value.Slash(tValue, TauValue);
-                _Value.Sub(_NegiOne, _Value);
+                _Value.Sub(_Zero, _Value);
                 _Value.Power(_e, _Value);
                 _Value.Mul(_Value, IValue);
                 Value = _Value;

@@ -393,13 +393,13 @@ namespace SmartGeometric
                 Number e = (parent as Rhombus).e.Value;
                 Number f = (parent as Rhombus).f.Value;
                 Number h = (parent as Rhombus).h.Value;
-                Number astha = (parent as Rhombus).alpha.Value;
+                Number alpha = (parent as Rhombus).alpha.Value;
 
                 //DEF FnRhombusAside(ph, phi) = 180 - ph
-                if (astha != null)
+                if (alpha != null)
                 {
                     Number angle = new Number(180d);
-                    angle.Sub(angle, astha);
+                    angle.Sub(angle, alpha);
                     Value = new Number(angle);
                 }
 
