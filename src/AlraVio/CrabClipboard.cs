@@ -83,8 +83,11 @@ namespace AlraVio
                         }
                         else if ((cbText[i, j].baseChar == '\u00F4'))
                         {
-                            if (tg.InitBracket(cbText[i, j - 1].baseChar, cbText[i, j].baseChar, cbText[i, j + 1].baseChar, col, row))
-                                changed = true;
+                            if (j >= 1 && j <= (arrayHeight - 2))
+                            {
+                                if (tg.InitBracket(cbText[i, j - 1].baseChar, cbText[i, j].baseChar, cbText[i, j + 1].baseChar, col, row))
+                                    changed = true;
+                            }
                         }
                         else
                         {

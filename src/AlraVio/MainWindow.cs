@@ -153,6 +153,9 @@ namespace AlraVio {
       } catch (Exception ex) {
         readFile?.Close();
         Tools.ShowMessage("Load file error", ex.Message);
+        Global.window.ExecuteClearAll(false);
+        backup.Position = 0;
+        Store.LoadFile(backup);
         Global.mainPanel.Show();
       }
 } 

@@ -519,7 +519,7 @@ namespace AlraVio
 				else if ((this.typeFlag & NumTypeFlagSet.Infinity) != 0)
 				{
 					Number n = new Number(this);
-					return (int)BigNumber.BigTrunc(n.big, n.exponent);
+					return (long)BigNumber.BigTrunc(n.big, n.exponent);
 				}
 				else if ((this.typeFlag & NumTypeFlagSet.tfComplex) != 0)
 				{
@@ -714,8 +714,8 @@ namespace AlraVio
 				if (this.nex == null)
 					this.nex = new NumberExtension();
 
-				this.nex.minListValue = new Number();
-				this.nex.maxListValue = new Number();
+				this.nex.minListValue = new Number(this.list[0]);
+				this.nex.maxListValue = new Number(this.list[0]);
 				this.nex.maxStringLen = 0;
 
 				for (int i = 0; i < this.list.Length; i++)
@@ -824,25 +824,21 @@ namespace AlraVio
 		public Number Clone()
 		{
 			Number clone = new Number(this);
-			clone.big = this.big;
 			clone.exponent = this.exponent;
 			clone.box = this.box;
 			clone.col = this.col;
-			clone.complex = new Complex(this.complex.Real, this.complex.Imaginary); ;
+			clone._complex = new Complex(this._complex.Real, this._complex.Imaginary); ;
 			clone.dc = this.dc;
-			clone.dec = this.dec;
 			clone._infinity = this._infinity;
 			clone.lg = this.lg;
 			clone.list = this.list;
-			clone.nat = this.nat;
 			clone.options = this.options;
 			clone.real = this.real;
 			clone.roundMode = this.roundMode;
 			clone.row = this.row;
-			clone.text = this.text;
+			clone._text = this._text;
 			clone.typeFlag = this.typeFlag;
 			clone.unit = this.unit;
-			clone.val = this.val;
 			clone.watch = this.watch;
 
 			if (this.nex != null)
@@ -1958,12 +1954,16 @@ namespace AlraVio
 				Result.numerator = a.nat * b.denominator;
 				Result.denominator = b.numerator;
 			}
-			else
+			else if (a.val == a.nat && b.val == b.nat)
 			{
 				Result.numerator = a.nat;
 				Result.denominator = b.nat;
 			}
+			else
+				return false;
 
+			if (Result.denominator == 0)
+				return false;
 			Number.CutFraction(Result);
 			Result.typeFlag = NumTypeFlagSet.Fraction;
 
@@ -3432,7 +3432,7 @@ namespace AlraVio
 						else
 							if (d == 0 || d == 180)
 						{
-							this.Read(1);
+							this.Read(d == 0 ? 1 : -1);
 							return;
 						}
 						else
@@ -3449,7 +3449,7 @@ namespace AlraVio
 						else
 							if (d == 0 || d == 200)
 						{
-							this.Read(1);
+							this.Read(d == 0 ? 1 : -1);
 							return;
 						}
 						else
@@ -4636,6 +4636,8 @@ namespace AlraVio
 
 			long x1, x3;
 			this.QuartilIndex(a, out x1, out x3);
+			Number sorted = new Number();
+			sorted.Sort(a);
 			this.Clear();
 
 			this.list = new Number[x3 - x1 + 1];
@@ -4644,7 +4646,7 @@ namespace AlraVio
 			for (i = 0; i <= x3 - x1; i++)
 			{
 				this.list[i] = new Number();
-				this.list[i].Read(a.list[j]);
+				this.list[i].Read(sorted.list[j]);
 				++j;
 			}
 			this.typeFlag |= NumTypeFlagSet.List;
@@ -4989,7 +4991,7 @@ namespace AlraVio
 					this.Read((long)1);
 				else
 					this.Read((long)0);
-				this.typeFlag = NumTypeFlagSet.Boolean;
+				this.typeFlag |= NumTypeFlagSet.Boolean;
 			}
 			else
 			{
@@ -5009,7 +5011,7 @@ namespace AlraVio
 					this.Read((long)1);
 				else
 					this.Read((long)0);
-				this.typeFlag = NumTypeFlagSet.Boolean;
+				this.typeFlag |= NumTypeFlagSet.Boolean;
 			}
 			else
 			{
@@ -5029,7 +5031,7 @@ namespace AlraVio
 					this.Read((long)1);
 				else
 					this.Read((long)0);
-				this.typeFlag = NumTypeFlagSet.Boolean;
+				this.typeFlag |= NumTypeFlagSet.Boolean;
 			}
 			else
 			{

@@ -40,7 +40,7 @@ namespace AlraVio
             while (xStr[strIndex].baseChar != ';' &&
                 xStr[strIndex].dblChar != 0)
             {
-                if (count >= tt.Length)
+                if (count + 1 >= tt.Length)
                 { 
                     TChar[] tx = new TChar[tt.Length + 
                         Math.Min(tt.Length, 0x1000)];
@@ -689,6 +689,8 @@ namespace AlraVio
             bool bresult = ReadStream(xStr, ref dx) >= 0;
 
             AddIdentifier(list, dx, xStr);
+            if (Error.IsError())
+                return false;
             aItem.flags |= TokenFlagSet.Function;
 
             return bresult;
@@ -713,7 +715,8 @@ namespace AlraVio
         { 
             bool Result = MathFunctionCall(ref xStr, ref list, ref dx);
             
-            aItem.flags |= TokenFlagSet.Integral;
+            if (Result)
+                aItem.flags |= TokenFlagSet.Integral;
 
             return Result;
         }

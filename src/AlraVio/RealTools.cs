@@ -35,7 +35,10 @@ namespace AlraVio
             // example, with max 2 a set args[2] fails.
             if (args[min - 1] == null)
             {
-                Error.SetErrorMsg(EN.e155, (int)args[0].col, (int)args[0].row, args[0].box);
+                if (args[0] == null)
+                    Error.UseErrorPos(EN.e155);
+                else
+                    Error.SetErrorMsg(EN.e155, (int)args[0].col, (int)args[0].row, args[0].box);
                 return false;
             }
             if (args[max] != null)

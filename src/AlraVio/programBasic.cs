@@ -91,7 +91,7 @@ namespace AlraVio
 
             {
 
-            for (int position = 0; position <= s1.buffer[0]; position++)
+            for (int position = 0; position <= (byte)s1.buffer[0]; position++)
             {
 
                 if (s1.buffer[position] != s2.buffer[position])
@@ -113,7 +113,7 @@ namespace AlraVio
 
             // Reads as many characters as the length byte says. Zero padding from the fixed-length
             // form therefore comes back as '\0' characters: ("ab", 4) reads back as "ab\0\0".
-            for (int position = 1; position <= buffer[0]; position++)
+            for (int position = 1; position <= (byte)buffer[0]; position++)
 
                 {
 
@@ -134,7 +134,7 @@ namespace AlraVio
 
             // This is the recorded length, which for the fixed-length form is len, not the number
             // of characters copied in.
-            return buffer[0];
+            return (byte)buffer[0];
 
             }
 

@@ -101,6 +101,7 @@ namespace AlraVio.Tests
             Assert.Equal("0", Big("0.05", "0", (r, a, b) => r.Round(a)).text);
             Assert.Equal(4m, Big("0.5", "-2", (r, a, b) => r.Power(a, b)).dec);
             Assert.Equal(Math.Sqrt(0.5), Big("0.5", "0.5", (r, a, b) => r.Power(a, b)).val, 9);
+            Assert.Equal(1L << 40, BigNumber.StringToInfinity("1099511627776").nat);
             Assert.False(Error.IsError());
         }
 
@@ -130,6 +131,9 @@ namespace AlraVio.Tests
             Assert.Equal(new long[] { 1, 2 }, new[] { sum.numerator, sum.denominator });
             Assert.Equal(new long[] { 3, 4 }, new[] { difference.numerator, difference.denominator });
             Assert.Equal(new long[] { 1, 6 }, new[] { quotient.numerator, quotient.denominator });
+            quotient.Slash(new Number(2.5), new Number(2));
+            Assert.Equal(1.25, quotient.val);
+            Assert.NotEqual(NumTypeFlagSet.Nothing, Fraction(1, 0).typeFlag & NumTypeFlagSet.Endless);
         }
 
         [Fact]
@@ -143,26 +147,58 @@ namespace AlraVio.Tests
         }
 
         [Fact]
-        public void SineFollowsTheAngleMode()
+        public void SineAndCosineFollowTheAngleMode()
         {
             Number r = new Number();
             r.Sin(new Number(30));
             Assert.Equal(0.5, r.val, 12);
+            r.Cos(new Number(180));
+            Assert.Equal(-1, r.val);
             Mode.triMode = TriMode.radian;
             r.Sin(new Number(Math.PI / 6));
             Assert.Equal(0.5, r.val, 12);
             Mode.triMode = TriMode.gradian;
             r.Sin(new Number(100));
             Assert.Equal(1, r.val, 12);
+            r.Cos(new Number(200));
+            Assert.Equal(-1, r.val);
         }
 
         [Fact]
-        public void ListAsScalarIsAnError()
+        public void WrongArgumentsAreErrors()
         {
             Number a = new Number();
             a.CreateList(3);
             Assert.Equal(0, a.val);
             Assert.True(Error.IsError());
+            Error.RestoreError();
+            Assert.False(a.DuoTest(new Number[10]));
+            Assert.True(Error.IsError());
+        }
+
+        [Fact]
+        public void LogicalResultsCombine()
+        {
+            Number t = new Number(), r = new Number(), s = new Number();
+            t.Equal(new Number(1), new Number(1));
+            r.AndBool(t, t);
+            s.AndBool(r, t);
+            Assert.Equal(1, s.val);
+        }
+
+        [Fact]
+        public void QuartileRangeAndLimitsComeFromTheSortedList()
+        {
+            Number a = new Number(), r = new Number();
+            a.CreateList(7);
+            double[] values = { 5, 1, 4, 2, 3, 6, 7 };
+            for (int i = 0; i < values.Length; i++)
+                a.list[i] = new Number(values[i]);
+            r.QRange(a);
+            Assert.Equal(new double[] { 2, 3, 4, 5, 6 }, Array.ConvertAll(r.list, n => n.val));
+            Assert.True(a.ListLimits());
+            Assert.Equal(1, a.nex.minListValue.val);
+            Assert.Equal(7, a.nex.maxListValue.val);
         }
     }
 }
