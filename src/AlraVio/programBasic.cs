@@ -91,7 +91,7 @@ namespace AlraVio
 
             {
 
-            for (int position = 0; position <= (byte)s1.buffer[0]; position++)
+            for (int position = 0; position <= s1.Length; position++)
             {
 
                 if (s1.buffer[position] != s2.buffer[position])
@@ -113,7 +113,7 @@ namespace AlraVio
 
             // Reads as many characters as the length byte says. Zero padding from the fixed-length
             // form therefore comes back as '\0' characters: ("ab", 4) reads back as "ab\0\0".
-            for (int position = 1; position <= (byte)buffer[0]; position++)
+            for (int position = 1; position <= Length; position++)
 
                 {
 
